@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LiquidTechnologies.XmlObjects.Runtime;
 using LiquidTechnologies.XmlObjects.Attribution;
 
 namespace LiquidXmlObjectsIODD113

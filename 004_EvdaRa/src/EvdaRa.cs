@@ -1,6 +1,4 @@
-using System.IO.Ports;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace EvdaRa
 {

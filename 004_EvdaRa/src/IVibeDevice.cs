@@ -1,6 +1,4 @@
 using System.Threading.Tasks;
-using System.Windows;
-using System.Windows.Controls;
 
 namespace EvdaRa
 {

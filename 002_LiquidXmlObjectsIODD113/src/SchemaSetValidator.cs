@@ -1,0 +1,31 @@
+using System.Xml;
+using System.Xml.Schema;
+
+namespace LiquidXmlObjectsIODD113
+{
+	/// <summary>
+	/// Validates an IODD file against the IODD schema embedded in this assembly.
+	/// </summary>
+	public class SchemaSetValidator
+	{
+		/// <summary>
+		/// Reads the whole file; the handler is called once for each schema error.
+		/// </summary>
+		public void Validate(string path, ValidationEventHandler handler)
+		{
+			XmlReaderSettings settings = new XmlReaderSettings();
+			using (var xsd = typeof(SchemaSetValidator).Assembly.GetManifestResourceStream("IODD1.1.xsd"))
+			{
+				settings.Schemas.Add(null, XmlReader.Create(xsd));
+			}
+			settings.ValidationType = ValidationType.Schema;
+			settings.ValidationEventHandler += handler;
+			using (XmlReader reader = XmlReader.Create(path, settings))
+			{
+				while (reader.Read())
+				{
+				}
+			}
+		}
+	}
+}

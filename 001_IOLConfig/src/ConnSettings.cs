@@ -1,4 +1,4 @@
-using CommsLib.Comms;
+using static CommsLib.Comms;
 using System.IO.Ports;
 
 namespace IOLConfig

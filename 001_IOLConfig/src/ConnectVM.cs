@@ -1,5 +1,5 @@
 using CommsLib;
-using CommsLib.Comms;
+using static CommsLib.Comms;
 using DevExpress.Mvvm;
 using IOLConfig.Properties;
 using Sentry;

@@ -218,7 +218,7 @@ namespace IOLConfig
                         {
                             // Any failure to configure comms for this address skips it rather than
                             // ending the scan.
-                            MainViewModel._commsInterface.ConfigureCommsWEth(CommsLib.Comms.TimeoutPolicy.NoTimeout, 0, "COM3", CommsLib.Comms.ConnectionType.COM, 1, Int32.Parse(TheModel.ConnectionSettings.BaudRate), 5000, TheModel.ConnectionSettings.ParityVal, System.Threading.CancellationToken.None,  DiscoveredIPs[i], TheModel.ConnectionSettings.DevicePortNum);
+                            MainViewModel._commsInterface.ConfigureCommsWEth(CommsLib.Comms.TimeoutPolicy.NoTimeout, 0, "COM3", CommsLib.Comms.ConnectionType.Ethernet, 1, Int32.Parse(TheModel.ConnectionSettings.BaudRate), 5000, TheModel.ConnectionSettings.ParityVal, System.Threading.CancellationToken.None,  DiscoveredIPs[i], TheModel.ConnectionSettings.DevicePortNum);
                         }
                         catch
                         {

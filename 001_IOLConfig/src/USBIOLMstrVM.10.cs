@@ -7,7 +7,7 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Mvvm;
 using CommsLib;
-using CommsLib.Comms;
+using static CommsLib.Comms;
 using Sentry;
 using System.Net.Http;
 using System.Diagnostics;

@@ -1,4 +1,3 @@
-using CommsLib;
 using System;
 using System.Globalization;
 using System.Windows;

@@ -2,7 +2,6 @@ using CommsLib;
 using static CommsLib.Comms;
 using DevExpress.Mvvm;
 using IOLConfig.Properties;
-using Sentry;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -435,7 +434,7 @@ namespace IOLConfig
                 CancellationToken token = cts.Token;
 
                 // A non-null reply gives the slave ID in byte 3 of the received frame.
-                var badrcv = Utils.ReadSeldenorBus(MainViewModel._commsInterface, CommPort, BaudRate, DeviceParity);
+                var badrcv = Utils.ReadGregBus(MainViewModel._commsInterface, CommPort, BaudRate, DeviceParity);
                 if (badrcv != null)
                 {
                     int q = (int)badrcv[3];

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Text;
-using System.Windows;
 
 namespace IOLConfig
 {

@@ -4,7 +4,6 @@ namespace IOLConfig
     using System.Collections.Generic;
     using System.IO;
     using System.IO.Ports;
-    using System.Linq;
     using System.Net;
     using System.Reflection;
     using System.Threading;
@@ -14,14 +13,7 @@ namespace IOLConfig
     using System.Xml;
     using CommsLib;
     using DevExpress.Mvvm;
-    using IOLConfig.Commands;
     using IOLConfig.Properties;
-    using IOLConfig.Services;
-    using IOLConfig.Services.UpdateApp;
-    using IOLConfig.Views;
-    using IOLMstrXPortDev;
-    using LiquidTechnologies.XmlObjects.Runtime;
-    using LiquidXmlObjects.SaveLoadConfig;
     using Microsoft.Win32;
 
     public class MainViewModel : ViewModelCommon
@@ -512,7 +504,7 @@ namespace IOLConfig
             this.USBDevModel = "";
             this.IOLinkDevModel = "";
             CurrentScreen = this._startPageVM;
-            if (this._commsInterface != null)
+            if (_commsInterface != null)
             {
                 _commsInterface.DisposeSerialPort();
             }

@@ -1,4 +1,3 @@
-using System.IO.Ports;
 
 namespace IOLConfig
 {

@@ -1,6 +1,3 @@
-using DevExpress.Mvvm.Native;
-using System.Windows;
-using System.Windows.Controls;
 
 namespace IOLConfig
 {

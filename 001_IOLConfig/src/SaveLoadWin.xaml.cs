@@ -1,6 +1,5 @@
 using DevExpress.Mvvm;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace IOLConfig
 {

@@ -1,9 +1,5 @@
-using DevExpress.Mvvm.Xpf;
-using IOLMstrXPortDev;
-using IOLRecordDataStdDefs;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 

@@ -1,5 +1,3 @@
-using IOLMstrXPortDev;
-using IOLRecordDataStdDefs;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using IOLMstrXPortDev;
 using EvdaRa;
 using System;
 using System.Threading;

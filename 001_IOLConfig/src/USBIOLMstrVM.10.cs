@@ -1,21 +1,10 @@
 using System;
-using System.Text;
 using System.Collections.Generic;
-using EvdaRa;
-using LiquidXmlObjects.IODD113;
-using System.Linq;
 using System.Windows;
 using DevExpress.Mvvm;
-using CommsLib;
 using static CommsLib.Comms;
-using Sentry;
-using System.Net.Http;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using System.Threading;
-using System.Resources;
-using System.Windows.Controls;
-using DevExpress.Xpf.Core;
 
 namespace IOLConfig
 {
@@ -909,6 +898,77 @@ namespace IOLConfig
             return resultValue;
 
 
+        }
+
+        /// <summary>
+        /// Writes an ISDU request block at startAddr ((port + 1) * 1000 + 300): the command word,
+        /// then the data, padded to whole registers. The result contains "Success" when the master
+        /// accepted the block.
+        /// </summary>
+        private string SendISDURequest(int slaveID, int startAddr, byte command, List<byte> data)
+        {
+            List<byte> block = new List<byte> { 0x00, command };
+            block.AddRange(data);
+            if (block.Count % 2 != 0)
+            {
+                block.Add(0x00);
+            }
+            return _iolDevice.WriteModbusHoldingRegs(slaveID, startAddr, (byte)(block.Count / 2), block, Transport);
+        }
+
+        /// <summary>
+        /// The write twin of ReadRegData for _curPort: sends a write request with the data (sized
+        /// to bitLength, or to the data when bitLength is -1), then polls the status at +100 until
+        /// the device is done (0x02) or reports an error (0x03). Returns "Success" when it is done.
+        /// </summary>
+        private string WriteIndSubInd(ushort index, ushort subIndex, List<byte> data, int bitLength = -1)
+        {
+            lock (MainViewModel.lockObj)
+            {
+                MainViewModel._commsInterface.ConfigureCommsWEth(TimeoutPolicy.dontReceiveOutdatedReply, 0, TheModel.ConnectionSettings.CommPort, TheModel.ConnectionSettings.ConnType,
+                        1, int.Parse(TheModel.ConnectionSettings.BaudRate), timeoutMsec: 5000, TheModel.ConnectionSettings.ParityVal, _token, TheModel.ConnectionSettings.DeviceIPAddress, TheModel.ConnectionSettings.DevicePortNum);
+
+                int dataSize = bitLength < 0 ? data.Count : (bitLength + 7) / 8;
+                List<byte> request = new List<byte> { 0x00, 0x02,
+                    (byte)((index & 0xFF00) >> 8), (byte)(index & 0x00FF),
+                    (byte)((subIndex & 0xFF00) >> 8), (byte)(subIndex & 0x00FF),
+                    0x00, (byte)dataSize };
+                for (int i = 0; i < dataSize; i++)
+                {
+                    request.Add(i < data.Count ? data[i] : (byte)0x00);
+                }
+
+                string reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, ((_curPort + 1) * 1000) + 300, 0x03, request);
+                if (!reply.Contains("Success"))
+                {
+                    MainViewModel._connHealth.SetHealth(3);
+                    return reply;
+                }
+
+                while (true)
+                {
+                    System.Threading.Thread.Sleep(TheModel.ConnectionSettings.ConnType == ConnectionType.EthTCP ? 250 : 25);
+                    List<byte> status = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((_curPort + 1) * 1000) + 100, 6, Transport);
+                    if (status.Count == 0)
+                    {
+                        MainViewModel._connHealth.SetHealth(3);
+                        return "Failed: no status from the master";
+                    }
+                    if (status[6] == 0x02)
+                    {
+                        MainViewModel._connHealth.SetHealth(1);
+                        idxSubidxDatasizeLookup.AddOrUpdateDataSize(index, subIndex, dataSize);
+                        return "Success";
+                    }
+                    if (status[6] == 0x03)
+                    {
+                        MainViewModel._connHealth.SetHealth(2);
+                        MainViewModel._notes.AddLine(string.Format("{0}:{1}:{2}:{3} - Error writing index: {4}, subindex: {5}",
+                            DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second, DateTime.Now.Millisecond, index, subIndex));
+                        return "Failed: the device reported an error";
+                    }
+                }
+            }
         }
 
         /// <summary>

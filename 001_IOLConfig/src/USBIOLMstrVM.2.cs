@@ -5,18 +5,7 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Windows;
 using DevExpress.Mvvm;
-using EvdaRa;
-using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Xpf.Grid;
-using LiquidXmlObjIODDStdDefs113;
-using LiquidXmlObjects.ISInternals;
-using LiquidTechnologies.XmlObjectsIODD113.Files;
-using System.Windows.Threading;
-using System.Windows.Documents;
-using LiquidXmlObjects.Schemas;
-using System.Windows.Media.Media3D;
-using System.Diagnostics.Eventing.Reader;
-using IOLMstrXPortDev;
 
 namespace IOLConfig
 {

@@ -4,19 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Xml.Serialization;
 
 using DevExpress.Mvvm;
-using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Grid;
 
-using LiteMgmt;
 
-using LiquidXmlObjects.SaveLoadConfig;
 
-using EvdaRa;
-using IOLConfig.Devices;
-using Sentry;
 
 namespace IOLConfig
 {

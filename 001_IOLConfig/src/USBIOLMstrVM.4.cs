@@ -1,13 +1,6 @@
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.Native;
-using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Grid;
-using LiquidXmlObjects.IODD113;
-using LiquidXmlObjIODDStdDefs113;
-using EvdaRa;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -470,7 +463,7 @@ namespace IOLConfig
         /// referenced type. A raw value equal to a single value is swapped for that value's name.
         /// Button editors are kept, so commands stay as buttons.
         /// </summary>
-        private void FillSingleValsAndRanges(ParamDisplayRow newEntry, IODD_DataType recType, SimpleDataType simpType)
+        private void FillSingleValsAndRanges(ParamDisplayRow newEntry, IODD_DataType recType, SimpleDataType simpType = null)
         {
             List<SingleValue> viser = null;
             List<ValueRange> ranger = null;
@@ -883,6 +876,24 @@ namespace IOLConfig
             foreach (IODD_DataType dType in TheModel.IOLDevInfos[portNum].IoddData.DataTypes)
             {
                 if (dType.Id == dTypeName)
+                {
+                    retVal = dType;
+                    break;
+                }
+            }
+            return retVal;
+        }
+
+        /// <summary>
+        /// Same lookup as FindIODDDataType, over the datatypes of the standard definitions file.
+        /// Returns null when the id is not among them.
+        /// </summary>
+        private IODD_DataType FindStdDefDataType(string dataTypeID)
+        {
+            IODD_DataType retVal = null;
+            foreach (IODD_DataType dType in TheModel.IOLStdDefData.DataTypes)
+            {
+                if (dType.Id == dataTypeID)
                 {
                     retVal = dType;
                     break;

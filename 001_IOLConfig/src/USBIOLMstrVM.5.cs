@@ -1,26 +1,11 @@
-using CommsLib;
-using Microsoft.Win32;
-using DevExpress.Xpf.Grid;
-using LiquidTechnologies.XmlObjects.Runtime;
-using LiquidXmlObjects.IODD113;
-using LiquidXmlObjIODDStdDefs113;
-using EvdaRa;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Packaging;
-using System.Linq;
-using System.Net.Http;
-using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
-using System.Security.Policy;
 using System.Text;
 using System.Threading.Tasks;
-using System.Timers;
 using System.Windows;
 using System.Diagnostics;
 using DevExpress.Mvvm;
-using System.Windows.Threading;
 
 namespace IOLConfig
 {
@@ -444,9 +429,9 @@ namespace IOLConfig
                 if (IODDFileNotLoaded)
                 {
                     IODDFinderDlg iDlg = new IODDFinderDlg();
-                    IODDFinderVM vm = new IODDFinderVM();
-                    vm.TheModel = TheModel;
-                    iDlg.DataContext = vm;
+                    IODDFinderVM finderVM = new IODDFinderVM();
+                    finderVM.TheModel = TheModel;
+                    iDlg.DataContext = finderVM;
                     iDlg.ShowDialog();
 
                     List<string> filesDownloaded = new List<string>();

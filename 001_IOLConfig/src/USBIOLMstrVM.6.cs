@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using DevExpress.Mvvm;
-using EvdaRa;
 
 namespace IOLConfig
 {

@@ -4,17 +4,12 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using System.Windows;
 using DevExpress.Mvvm;
-using IOLMstrXPortDev;
-using LiquidXmlObjects.IODD113;
 using LiquidXmlObjects.SaveLoadConfig.Tns;
-using LiquidXmlObjIODDStdDefs113;
 using Microsoft.Win32;
-using Sentry;
 
 namespace IOLConfig
 {
@@ -574,7 +569,7 @@ namespace IOLConfig
             fileContents.Remove(fileContents[1]);
             // The checksum covers all remaining lines joined with CRLF plus a final CRLF. Whatever
             // checks the file must rebuild exactly this text.
-            fileContents.Add(Utils.GetChecksumString(string.Join("\r\n", fileContents) + "\r\n"));
+            fileContents.Add(Utils.GetChecksumString(string.Join("\r\n", fileContents) + "\r\n", false));
 
             try
             {
@@ -629,6 +624,25 @@ namespace IOLConfig
         {
             UserVar retVal = null;
             foreach (var v in TheModel.IOLDevInfos[portNum].IoddData.Variables.Vars)
+            {
+                if (v.ID.Equals(variableID))
+                {
+                    retVal = v;
+                    break;
+                }
+            }
+
+            return retVal;
+        }
+
+        /// <summary>
+        /// Same lookup as FindUserVar, over the variables of the standard definitions file.
+        /// Returns null when nothing matches.
+        /// </summary>
+        private UserVar FindStdDefVar(string variableID)
+        {
+            UserVar retVal = null;
+            foreach (var v in TheModel.IOLStdDefData.Variables.Vars)
             {
                 if (v.ID.Equals(variableID))
                 {

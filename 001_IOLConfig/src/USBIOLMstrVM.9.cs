@@ -1,59 +1,11 @@
-using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using System.Diagnostics;
 using DevExpress.Mvvm;
 using System;
-using System.Windows;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Net.Http;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using System.Windows.Controls;
-using System.Windows.Media.Animation;
-using SensorComms;
-using System.Windows.Threading;
-using System.Text;
-using System.Windows.Controls.Primitives;
-using System.Windows.Shell;
-using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Grid;
-using Sentry;
-using System.Xaml;
-using System.Media;
-using System.Dynamic;
-using IC_TFL;
-using ConfigurationData;
-using System.IO.Ports;
-using System.Runtime.Remoting.Messaging;
 using LiquidXmlObjectsIODD113.Iodd;
-using System.CodeDom;
-using DevExpress.Xpf.Utils;
-using DevExpress.Xpf.Editors;
-using LiquidXmlObjects;
-using LiquidXmlObjectsIODD113;
-using IOLConfig.Common.Resources;
-using IOLConfig.Common.Model;
-using IOLConfig.IODD.ViewModels;
-using static System.Collections.Specialized.BitVector32;
-using System.Runtime.InteropServices.ComTypes;
-using System.Security.Policy;
 using Application = System.Windows.Application;
-using Liquid;
-using System.Windows.Documents;
-using IOL_Tester;
-using DevExpress.Xpf.Grid.Native;
-using static IOLConfig.ProcessData.ProcessDataViewModel;
-using IOLConfig.ProcessData.Models;
-using IOLConfig.InterfaceAndParameters;
-using System.Numerics;
-using System.Windows.Interop;
-using IOLConfig.FileSystem.ViewModels;
-using IOLConfig.FileSystem.Views;
-using IOLConfig.FileSystem.Models;
-using LiquidXmlObjectsIODD113;
-using LiquidXmlObjIODDStdDefs113;
 
 namespace IOLConfig
 {
@@ -79,7 +31,7 @@ namespace IOLConfig
           count += 1;
           // Register reads cost a device round trip. One read is made per candidate layout until a
           // match is found.
-          UserVar? tmpUV = FindUserVar(pdct.Condition.VariableId, portNum);
+          UserVar tmpUV = FindUserVar(pdct.Condition.VariableId, portNum);
 
           if (tmpUV != null)
           {
@@ -87,7 +39,7 @@ namespace IOLConfig
             if (tmpUV.CurVal != null && tmpUV.CurVal.Count > 0)
             {
               
-              IODD_DataType? tmpDT = null;
+              IODD_DataType tmpDT = null;
               if (tmpUV.DataTypeRef != null)
               {
                 tmpDT = FindIODDDataType(tmpUV.DataTypeRef, portNum);
@@ -271,46 +223,48 @@ namespace IOLConfig
       switch (retVal.Type)
       {
         case ("RecordTCt"):
-          RecordTCt tmpR;
-          tmpR = curType as RecordTCt;
-          retVal.BitLen = tmpR.BitLength;
-          // The cast throws if SubindexAccessSupported is null.
-          retVal.SubIndexAccess = (Boolean)tmpR.SubindexAccessSupported;
-          if (tmpR.RecordItems != null)
           {
-            retVal.RecordItems = new List<RecordItem>();
-            foreach (RecordItemTCt ri in tmpR.RecordItems)
+            RecordTCt tmpR;
+            tmpR = curType as RecordTCt;
+            retVal.BitLen = tmpR.BitLength;
+            // The cast throws if SubindexAccessSupported is null.
+            retVal.SubIndexAccess = (Boolean)tmpR.SubindexAccessSupported;
+            if (tmpR.RecordItems != null)
             {
-              RecordItem tmpRI = new RecordItem();
-              tmpRI.BitOffset = ri.BitOffset;
-              tmpRI.SubIndex = ri.Subindex;
-              if (ri.Name != null)
+              retVal.RecordItems = new List<RecordItem>();
+              foreach (RecordItemTCt ri in tmpR.RecordItems)
               {
-                // The text dictionary indexer throws for a TextId that GetTextFromIODD did not
-                // load.
-                tmpRI.Name = TheModel.IOLDevInfos[portNum].IoddData.TextStrs[ri.Name.TextId];
-              }
-              if (ri.Description != null)
-                tmpRI.Description = TheModel.IOLDevInfos[portNum].IoddData.TextStrs[ri.Description.TextId];
-              if (ri.DatatypeRef != null)
-                tmpRI.DataTypeRef = ri.DatatypeRef.DatatypeId;
-              if (ri.AccessRightRestriction == null)
-              {
-                // An empty string, rather than null, means no access restriction is given.
-                tmpRI.ReadWrite = ""; // some devices support read only; some support write only
-              }
-              else
-              {
-                if (String.IsNullOrEmpty(ri.AccessRightRestriction.ToString()))
-                  tmpRI.ReadWrite = "";
+                RecordItem tmpRI = new RecordItem();
+                tmpRI.BitOffset = ri.BitOffset;
+                tmpRI.SubIndex = ri.Subindex;
+                if (ri.Name != null)
+                {
+                  // The text dictionary indexer throws for a TextId that GetTextFromIODD did not
+                  // load.
+                  tmpRI.Name = TheModel.IOLDevInfos[portNum].IoddData.TextStrs[ri.Name.TextId];
+                }
+                if (ri.Description != null)
+                  tmpRI.Description = TheModel.IOLDevInfos[portNum].IoddData.TextStrs[ri.Description.TextId];
+                if (ri.DatatypeRef != null)
+                  tmpRI.DataTypeRef = ri.DatatypeRef.DatatypeId;
+                if (ri.AccessRightRestriction == null)
+                {
+                  // An empty string, rather than null, means no access restriction is given.
+                  tmpRI.ReadWrite = ""; // some devices support read only; some support write only
+                }
                 else
-                  tmpRI.ReadWrite = ri.AccessRightRestriction.ToString();
+                {
+                  if (String.IsNullOrEmpty(ri.AccessRightRestriction.ToString()))
+                    tmpRI.ReadWrite = "";
+                  else
+                    tmpRI.ReadWrite = ri.AccessRightRestriction.ToString();
+                }
+                if (ri.SimpleDatatype != null)
+                {
+                  tmpRI.SimpleType = ProcessSimpleDataType(ri.SimpleDatatype, portNum);
+                }
+                retVal.RecordItems.Add(tmpRI);
               }
-              if (ri.SimpleDatatype != null)
-              {
-                tmpRI.SimpleType = ProcessSimpleDataType(ri.SimpleDatatype, portNum);
-              }
-              retVal.RecordItems.Add(tmpRI);
             }
           }
           break;
@@ -394,8 +348,8 @@ namespace IOLConfig
             StringTCt tmpSTR;
             tmpSTR = curType as StringTCt;
             retVal.BitLen = tmpSTR.FixedLength;
-            // Only encoding enum member a maps to UTF8. Every other value is treated as ASCII.
-            retVal.Encoding = tmpSTR.Encoding == CharacterEncodingTEnum.a ? "UTF8" : "ASCII";
+            // Only UTF_8 maps to UTF8. Every other value is treated as ASCII.
+            retVal.Encoding = tmpSTR.Encoding == CharacterEncodingTEnum.UTF_8 ? "UTF8" : "ASCII";
           }
           break;
         default:
@@ -529,28 +483,30 @@ namespace IOLConfig
       switch (retVal.Type)
       {
         case ("RecordTCt"):
-          LiquidXmlObjIODDStdDefs113.Iodd.RecordTCt tmpR;
-          tmpR = curType as LiquidXmlObjIODDStdDefs113.Iodd.RecordTCt;
-          retVal.BitLen = tmpR.BitLength;
-          retVal.SubIndexAccess = (Boolean)tmpR.SubindexAccessSupported;
-          if (tmpR.RecordItems != null)
           {
-            retVal.RecordItems = new List<RecordItem>();
-            foreach (LiquidXmlObjIODDStdDefs113.Iodd.RecordItemTCt ri in tmpR.RecordItems)
+            LiquidXmlObjIODDStdDefs113.Iodd.RecordTCt tmpR;
+            tmpR = curType as LiquidXmlObjIODDStdDefs113.Iodd.RecordTCt;
+            retVal.BitLen = tmpR.BitLength;
+            retVal.SubIndexAccess = (Boolean)tmpR.SubindexAccessSupported;
+            if (tmpR.RecordItems != null)
             {
-              RecordItem tmpRI = new RecordItem();
-              tmpRI.BitOffset = ri.BitOffset;
-              tmpRI.SubIndex = ri.Subindex;
-              // Name is required here. A missing Name throws.
-              tmpRI.Name = TheModel.IOLStdDefData.TextStrs[ri.Name.TextId];
-              if (ri.Description != null)
-                tmpRI.Description = TheModel.IOLStdDefData.TextStrs[ri.Description.TextId];
-              if (ri.DatatypeRef != null)
-                tmpRI.DataTypeRef = ri.DatatypeRef.DatatypeId;
-              retVal.RecordItems.Add(tmpRI);
+              retVal.RecordItems = new List<RecordItem>();
+              foreach (LiquidXmlObjIODDStdDefs113.Iodd.RecordItemTCt ri in tmpR.RecordItems)
+              {
+                RecordItem tmpRI = new RecordItem();
+                tmpRI.BitOffset = ri.BitOffset;
+                tmpRI.SubIndex = ri.Subindex;
+                // Name is required here. A missing Name throws.
+                tmpRI.Name = TheModel.IOLStdDefData.TextStrs[ri.Name.TextId];
+                if (ri.Description != null)
+                  tmpRI.Description = TheModel.IOLStdDefData.TextStrs[ri.Description.TextId];
+                if (ri.DatatypeRef != null)
+                  tmpRI.DataTypeRef = ri.DatatypeRef.DatatypeId;
+                retVal.RecordItems.Add(tmpRI);
+              }
+
+
             }
-
-
           }
           break;
         case ("UIntegerTCt"):
@@ -596,7 +552,7 @@ namespace IOLConfig
             LiquidXmlObjIODDStdDefs113.Iodd.StringTCt tmpSTR;
             tmpSTR = curType as LiquidXmlObjIODDStdDefs113.Iodd.StringTCt;
             retVal.BitLen = tmpSTR.FixedLength;
-            retVal.Encoding = tmpSTR.Encoding == LiquidXmlObjIODDStdDefs113.Iodd.CharacterEncodingTEnum.a ? "UTF8" : "ASCII";
+            retVal.Encoding = tmpSTR.Encoding == LiquidXmlObjIODDStdDefs113.Iodd.CharacterEncodingTEnum.UTF_8 ? "UTF8" : "ASCII";
           }
           break;
         default:

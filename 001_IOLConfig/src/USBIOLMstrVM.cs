@@ -1,16 +1,60 @@
-using CommsLib;
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Eventing.Reader;
-using System.Numerics;
-using System.Text;
-using System.Windows;
-using System.Windows.Media.Media3D;
 
 namespace IOLConfig
 {
     public partial class USBIOLMstrVM : DevExpress.Mvvm.ViewModelBase
     {
+
+        // STD DEF Convenience Functions and Data
+        /// <summary>
+        /// Fills the standard texts, datatypes and variables from the standard definitions file.
+        /// The texts come first, because the datatypes and variables look their names up in them.
+        /// </summary>
+        private void GrabDataFromStdDefs()
+        {
+            foreach (LiquidXmlObjIODDStdDefs113.Iodd.TextDefinitionTCt TextElm in TheModel.StdDefFile.ExternalTextCollection.PrimaryLanguage.Texts)
+            {
+                TheModel.IOLStdDefData.TextStrs[TextElm.Id] = TextElm.Value1;
+            }
+
+            if (TheModel.StdDefFile.DatatypeCollection != null)
+            {
+                foreach (LiquidXmlObjIODDStdDefs113.Iodd.DatatypeTCt curType in TheModel.StdDefFile.DatatypeCollection.Datatypes)
+                {
+                    TheModel.IOLStdDefData.DataTypes.Add(ProcessIODDStdDefDatatype(curType));
+                }
+            }
+
+            foreach (LiquidXmlObjIODDStdDefs113.Iodd.VariableCollectionTCt.VariableElm stdVar in TheModel.StdDefFile.VariableCollection.Variables)
+            {
+                UserVar tempVar = new UserVar();
+                tempVar.ID = stdVar.Id;
+                tempVar.Index = stdVar.Index;
+                tempVar.Name = TheModel.IOLStdDefData.TextStrs[stdVar.Name.TextId];
+                if (stdVar.Description != null)
+                {
+                    tempVar.Description = TheModel.IOLStdDefData.TextStrs[stdVar.Description.TextId];
+                }
+                tempVar.ReadWrite = stdVar.AccessRights.ToString().ToLower();
+                tempVar.DefaultVal = stdVar.DefaultValue;
+                if (stdVar.Datatype != null)
+                {
+                    tempVar.DType = ProcessIODDStdDefDatatype(stdVar.Datatype);
+                    tempVar.bitLength = tempVar.DType.BitLen;
+                }
+                if (stdVar.DatatypeRef != null)
+                {
+                    tempVar.DataTypeRef = stdVar.DatatypeRef.DatatypeId;
+                    IODD_DataType itsType = FindStdDefDataType(stdVar.DatatypeRef.DatatypeId);
+                    if (itsType != null)
+                    {
+                        tempVar.bitLength = itsType.BitLen;
+                    }
+                }
+                TheModel.IOLStdDefData.Variables.Vars.Add(tempVar);
+            }
+        }
 
         // STD UNIT DEF Convenience Functions and Data
         private void GrabDataFromStdUnitDefs()

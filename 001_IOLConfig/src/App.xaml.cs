@@ -1,0 +1,11 @@
+using System.Windows;
+
+namespace IOLConfig
+{
+    /// <summary>
+    /// The program: it starts the main window.
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+}

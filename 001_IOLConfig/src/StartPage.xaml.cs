@@ -8,11 +8,12 @@ namespace IOLConfig
     public partial class StartPage : UserControl
     {
         /// <summary>
-        /// The page has no content or logic of its own beyond the generated initialization.
+        /// The page has no logic of its own: Loaded goes to the StartPageVM, which loads the images.
         /// </summary>
         public StartPage()
         {
             InitializeComponent();
+            Loaded += (sender, e) => ((StartPageVM)DataContext).LoadedWindowCommand.Execute(null);
         }
     }
 }

@@ -154,8 +154,9 @@ namespace IOLConfig
                     string str = TheModel.IODDFinder.DeviceNames[i];
                     MessageBox.Show($"Unable to get IODD file for device {str}. IODD will have to be loaded manually.", "No Response", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                    // Failed devices add a message but no filename, so Messages can be longer than
-                    // Filenames.
+                    // Failed devices add an empty filename with their message, so Filenames stays in
+                    // step with Messages.
+                    _tmpFilenames.Add("");
                     _tmpMessages.Add("Fail");
                 }
             }            

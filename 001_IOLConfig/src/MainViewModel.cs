@@ -362,7 +362,7 @@ namespace IOLConfig
             // Create file with IODD Map if one hasn't been created at the desired location
             if (!File.Exists(IOLConfig.Properties.Resources.IODDMapFile))
             {
-                File.Create(IOLConfig.Properties.Resources.IODDMapFile);
+                File.Create(IOLConfig.Properties.Resources.IODDMapFile).Dispose();
             }
         }
 

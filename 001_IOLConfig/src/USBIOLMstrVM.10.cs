@@ -699,10 +699,10 @@ namespace IOLConfig
         {
             // Each process-data read comes right before its own decode, so the bytes decoded
             // belong to this poll.
-            GetProcessDataIN(_curPort);
+            ReadProcessDataIN(_curPort);
             ProcessProcDataIN(_curPort);
 
-            GetProcessDataOUT(_curPort);
+            ReadProcessDataOUT(null, _curPort);
             ProcessProcDataOUT(_curPort);
         }
 

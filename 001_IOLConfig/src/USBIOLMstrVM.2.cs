@@ -156,7 +156,7 @@ namespace IOLConfig
 
         private void ParamGotFocusCMDImpl()
         {
-            _inhibitPolling = false;
+            _inhibitPolling = true;
         }
 
         private void ParamLostFocusCMDImpl() // Restart the automatic reading of the device parameters when they lose focus

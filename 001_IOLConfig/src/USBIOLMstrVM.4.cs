@@ -952,9 +952,7 @@ namespace IOLConfig
                 await System.Threading.Tasks.Task.Delay(10);
             }
             _inhibitPolling = true;
-            // The write uses the read index and subindex fields; there are no separate write
-            // address fields.
-            WriteIndSubInd(UInt16.Parse(ReadIndex), UInt16.Parse(ReadSubIndex), WriteBytesRaw, -1);  //-1 -> just use size of WriteBytesRaw
+            WriteIndSubInd(UInt16.Parse(WriteIndex), UInt16.Parse(WriteSubIndex), WriteBytesRaw, -1);  //-1 -> just use size of WriteBytesRaw
             //now grab any PDO's that might be returned as a result of the write
             UpdateProcessData();
 

@@ -811,7 +811,7 @@ namespace IOLConfig
 
         /// <summary>
         /// Skipped while parameters are being read or written, or while polling is inhibited. It
-        /// polls only the current tab's port. If an exception occurs, _insidePolling stays true.
+        /// polls only the current tab's port.
         /// </summary>
         private void PollingTimerCallback(object state)
         {
@@ -849,6 +849,7 @@ namespace IOLConfig
             }
             catch (Exception ex)
             {
+                _insidePolling = false;
                 var tmp = String.Format("{0}:{1}:{2}:{3} - Polling Error getting ProcessData. \nExc: {4}\n\n{5}",
                                 DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second, DateTime.Now.Millisecond, ex.Message, ex.StackTrace);
                 MainViewModel._notes.AddLine(tmp);

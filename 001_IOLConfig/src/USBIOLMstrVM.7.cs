@@ -157,7 +157,7 @@ namespace IOLConfig
             {
                 // The payload is read as "fileName,folder". data[0] is the file name and data[1]
                 // is its source folder.
-                var data = e.Payload.Split(',');
+                var data = e.Payload.Split(new[] { ',' }, 2);
                 List<int> ports = new List<int>();
                 var devID = (uint)0;
                 var loaded = false;

@@ -707,18 +707,18 @@ namespace IOLConfig
 
         if (ParamDispRows != null)
         {
-          ParamDispRows.Clear();
+          ParamDispRows[portnum].Clear();
           RaisePropertiesChanged("ParamDispRows");
         }
         if (_savedDispRows != null)
-          _savedDispRows.Clear();
+          _savedDispRows[portnum].Clear();
         // A port number outside the array range throws here, after polling was inhibited. In that
         // case polling is not resumed.
         WriteParameterButtonsEnable[portnum] = false;
         if (ProcDataINDispRows != null)
-          ProcDataINDispRows.Clear();
+          ProcDataINDispRows[portnum].Clear();
         if (ProcDataOUTDispRows != null)
-          ProcDataOUTDispRows.Clear();
+          ProcDataOUTDispRows[portnum].Clear();
         TabsVisible[portnum] = false;
         // Polling resumes only for a single-port disconnect. The full disconnect calls StopPolling
         // instead.
@@ -755,16 +755,20 @@ namespace IOLConfig
 
         if (ParamDispRows != null)
         {
-          ParamDispRows.Clear();
+          foreach (List<ParamDisplayRow> rows in ParamDispRows.Values)
+            rows.Clear();
           RaisePropertiesChanged("ParamDispRows");
 
         }
         if (_savedDispRows != null)
-          _savedDispRows.Clear();
+          foreach (List<ParamDisplayRow> rows in _savedDispRows.Values)
+            rows.Clear();
         if (ProcDataINDispRows != null)
-          ProcDataINDispRows.Clear();
+          foreach (List<ProcessDataINDispRow> rows in ProcDataINDispRows.Values)
+            rows.Clear();
         if (ProcDataOUTDispRows != null)
-          ProcDataOUTDispRows.Clear();
+          foreach (List<ProcessDataOUTDispRow> rows in ProcDataOUTDispRows.Values)
+            rows.Clear();
         for (int i = (int)0; i < NumPortsSupported; i++)
           TabsVisible[i] = false;
         OnCleanupAfterDisconnect(new StringEventArgs(""));

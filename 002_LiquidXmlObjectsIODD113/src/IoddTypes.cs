@@ -589,8 +589,8 @@ namespace LiquidXmlObjectsIODD113.Iodd
 		/// <summary>
 		/// Gets or sets the optional subindexAccessSupported attribute (schema definition of type 'boolean')
 		/// </summary>
-		[LxAttribute("subindexAccessSupported", "", LxValueType.Value, XsdType.Boolean)]
-		public bool? SubindexAccessSupported { get; set; }
+		[LxAttribute("subindexAccessSupported", "", LxValueType.Value, XsdType.Boolean, Default = "true")]
+		public bool? SubindexAccessSupported { get; set; } = true;
 
 	}
 
@@ -1161,8 +1161,8 @@ namespace LiquidXmlObjectsIODD113.Iodd
 		/// <summary>
 		/// Gets or sets the optional excludedFromDataStorage attribute (schema definition of type 'boolean')
 		/// </summary>
-		[LxAttribute("excludedFromDataStorage", "", LxValueType.Value, XsdType.Boolean)]
-		public bool? ExcludedFromDataStorage { get; set; }
+		[LxAttribute("excludedFromDataStorage", "", LxValueType.Value, XsdType.Boolean, Default = "false")]
+		public bool? ExcludedFromDataStorage { get; set; } = false;
 		/// <summary>
 		/// Gets or sets the optional Datatype element (schema definition of type 'DatatypeT')
 		/// </summary>
@@ -1228,13 +1228,13 @@ namespace LiquidXmlObjectsIODD113.Iodd
 		/// <summary>
 		/// Gets or sets the optional modifiesOtherVariables attribute (schema definition of type 'boolean')
 		/// </summary>
-		[LxAttribute("modifiesOtherVariables", "", LxValueType.Value, XsdType.Boolean)]
-		public bool? ModifiesOtherVariables { get; set; }
+		[LxAttribute("modifiesOtherVariables", "", LxValueType.Value, XsdType.Boolean, Default = "false")]
+		public bool? ModifiesOtherVariables { get; set; } = false;
 		/// <summary>
 		/// Gets or sets the optional excludedFromDataStorage attribute (schema definition of type 'boolean')
 		/// </summary>
-		[LxAttribute("excludedFromDataStorage", "", LxValueType.Value, XsdType.Boolean)]
-		public bool? ExcludedFromDataStorage { get; set; }
+		[LxAttribute("excludedFromDataStorage", "", LxValueType.Value, XsdType.Boolean, Default = "false")]
+		public bool? ExcludedFromDataStorage { get; set; } = false;
 
 	}
 
@@ -1363,8 +1363,8 @@ namespace LiquidXmlObjectsIODD113.Iodd
 		/// <summary>
 		/// Gets or sets the optional excludedFromDataStorage attribute (schema definition of type 'boolean')
 		/// </summary>
-		[LxAttribute("excludedFromDataStorage", "", LxValueType.Value, XsdType.Boolean)]
-		public bool? ExcludedFromDataStorage { get; set; }
+		[LxAttribute("excludedFromDataStorage", "", LxValueType.Value, XsdType.Boolean, Default = "false")]
+		public bool? ExcludedFromDataStorage { get; set; } = false;
 		private System.Collections.Generic.List<StdRecordItemRefTCt> _StdRecordItemRefs = new System.Collections.Generic.List<StdRecordItemRefTCt>();
 
 		/// <summary>

@@ -270,11 +270,11 @@ namespace LiquidXmlObjIODDStdDefs113.Iodd
 		///
 		#endregion //PropertyDoc
 		///<Attribute/>
-		[LxAttributeAttribute("subindexAccessSupported", "", LxValueType.Value, XsdType.XsdBoolean)]
+		[LxAttributeAttribute("subindexAccessSupported", "", LxValueType.Value, XsdType.XsdBoolean, Default = "true")]
 		public System.Nullable<System.Boolean> SubindexAccessSupported
 			{
 				get;set;
-				}
+				} = true;
 
 	}
 	#endregion //ComplexDatatypeT

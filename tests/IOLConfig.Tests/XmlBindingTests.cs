@@ -69,6 +69,9 @@ namespace IOLConfig.Tests
             var status = variables.Variables[2];
             Assert.True(status.ExcludedFromDataStorage);
             Assert.Equal("3", status.RecordItemInfos.Single().DefaultValue);
+            // Absent optional attributes take the schema's defaults, which the program reads with .Value.
+            Assert.False(setpoint.ExcludedFromDataStorage);
+            Assert.False(status.RecordItemInfos.Single().ModifiesOtherVariables);
 
             List<ProcessDataTCt> layouts = function.ProcessDataCollection.ProcessData;
             Assert.Equal(0, layouts[0].Condition.Value1);

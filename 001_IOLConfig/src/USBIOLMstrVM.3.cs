@@ -8,9 +8,6 @@ using System.Windows;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Grid;
 
-
-
-
 namespace IOLConfig
 {
     public partial class USBIOLMstrVM : ViewModelBase

@@ -223,7 +223,7 @@ namespace CommsLib
             var buffer = new byte[512];
             while (_tcpClient.Available > 0)
             {
-                _stream.Read(buffer, 0, buffer.Length);
+                _stream.ReadExactly(buffer, 0, Math.Min(buffer.Length, _tcpClient.Available));
             }
         }
     }

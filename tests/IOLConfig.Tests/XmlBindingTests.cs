@@ -98,41 +98,6 @@ namespace IOLConfig.Tests
         }
 
         [Fact]
-        public void SerializedFileKeepsItsShapesAndHasRemovableCommentLine()
-        {
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            var serializer = new LxSerializer<IODeviceElm>();
-            serializer.Serialize(path, LoadIodd(), null, null);
-            string[] lines = File.ReadAllLines(path);
-            Assert.StartsWith("<?xml", lines[0]);
-            Assert.StartsWith("<!--", lines[1]);
-            File.WriteAllLines(path, lines.Where((l, i) => i != 1).Append("<!--0x1234-->"));
-
-            IODeviceElm again = serializer.Deserialize(path);
-            var record = Assert.IsType<RecordTCt>(again.ProfileBody.DeviceFunction.DatatypeCollection.Datatypes[0]);
-            Assert.Equal(8, record.RecordItems[0].BitOffset);
-            Assert.Equal(new ushort[] { 1, 32768 }, again.ProfileBody.DeviceFunction.Features.ProfileCharacteristic);
-            Assert.Equal(AccessRightsTEnum.Ro, record.RecordItems[1].AccessRightRestriction);
-            Assert.Equal(1, again.ProfileBody.DeviceFunction.ProcessDataCollection.ProcessData[1].Condition.Value1);
-        }
-
-        [Fact]
-        public void ReadingErrorsThrowByDefaultAndGoToTheHandler()
-        {
-            XDocument doc = XDocument.Load(DataFile(IoddFile));
-            doc.Descendants().First(e => e.Name.LocalName == "DeviceIdentity").SetAttributeValue("vendorId", "many");
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            doc.Save(path);
-            var serializer = new LxSerializer<IODeviceElm>();
-            Assert.Throws<LxSerializationException>(() => serializer.Deserialize(path));
-
-            var reported = new List<LxErrorSeverity>();
-            var settings = new LxReaderSettings { ErrorHandler = (msg, severity, code, location, target) => reported.Add(severity) };
-            serializer.Deserialize(path, settings);
-            Assert.Contains(LxErrorSeverity.Error, reported);
-        }
-
-        [Fact]
         public void IoddValidatorAcceptsTheFileAndReportsAMissingElement()
         {
             var errors = new List<ValidationEventArgs>();

@@ -26,7 +26,6 @@ namespace CommsLib
         public enum Errors { noError = 0, CommOK = noError, Timeout, BadReply, NotConnected }
 
         private TimeoutPolicy _policy;
-        private int _address;
         private string _commPort;
         private ConnectionType _connType;
         private int _retries;
@@ -61,7 +60,8 @@ namespace CommsLib
 
         /// <summary>
         /// Keeps the settings and opens the link: the serial port, or for Ethernet a TCP connection
-        /// to ipAddress:ipPort. A link already open with the same settings is kept.
+        /// to ipAddress:ipPort. A link already open with the same settings is kept. address is not
+        /// used: each protocol message carries its own device address.
         /// </summary>
         public void ConfigureCommsWEth(TimeoutPolicy policy, int address, string commPort, ConnectionType connType, int retries, int baudRate,
             int timeoutMsec, Parity parity, CancellationToken token, string ipAddress, int ipPort)
@@ -71,7 +71,7 @@ namespace CommsLib
                 bool sameLink = _stream != null && connType == _connType && (connType == ConnectionType.Ethernet
                     ? ipAddress == _ipAddress && ipPort == _ipPort
                     : commPort == _commPort && baudRate == _baudRate && parity == _parity);
-                _policy = policy; _address = address; _retries = retries; _timeoutMsec = timeoutMsec; _token = token;
+                _policy = policy; _retries = retries; _timeoutMsec = timeoutMsec; _token = token;
                 if (sameLink)
                 {
                     return;
@@ -134,10 +134,7 @@ namespace CommsLib
         {
             lock (_linkLock)
             {
-                if (_stream == null)
-                {
-                    Open();
-                }
+                EnsureOpen();
                 int attempts = (_policy == TimeoutPolicy.Retry3Times ? 3 : 1) + Math.Max(0, _retries);
                 for (int attempt = 0; attempt < attempts && _stream != null && !_token.IsCancellationRequested; attempt++)
                 {

@@ -913,7 +913,7 @@ namespace IOLConfig
             if (result ==  MessageBoxResult.Yes) {
                 try
                 {
-                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("C:\\" + ProgFilesFolder + "\\IOLConfig\\helpfile.pdf"));
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("C:\\" + ProgFilesFolder + "\\IOLConfig\\helpfile.pdf") { UseShellExecute = true });
                 }
                 catch (Exception exc1)
                 {

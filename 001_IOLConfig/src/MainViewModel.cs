@@ -645,10 +645,7 @@ namespace IOLConfig
 
                     this.Connected = true;
                     USBDevModel = ModelNomenclatureStrs[0];
-                    if (USBDevModel.Equals("DXMR190-8K"))
-                    {
-                        _usbIOLMstrVM.ShowTriggerOut = false;
-                    }
+                    _usbIOLMstrVM.ShowTriggerOut = !USBDevModel.Equals("DXMR190-8K");
                     this.CurrentScreen = _usbIOLMstrVM;
                     _connHealth.SetHealth(1);
                 }

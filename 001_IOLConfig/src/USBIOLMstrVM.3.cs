@@ -624,6 +624,7 @@ namespace IOLConfig
             while (!progWinRP.IsVisible) { Thread.Sleep(100); } progWinRP.Close();
 
             WriteParameterButtonsEnable[portNum] = true;
+            RaisePropertiesChanged("WriteParameterButtonsEnable");
         }
 
         /// <summary>

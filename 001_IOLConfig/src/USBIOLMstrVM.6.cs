@@ -101,6 +101,7 @@ namespace IOLConfig
                     base.RaisePropertiesChanged("ProcDataOUTBytes");
                     base.RaisePropertiesChanged("ProcDataINBytes");
                     base.RaisePropertiesChanged("ProcessDataOut");
+                    base.RaisePropertiesChanged("CurPortState");
 
                     //start polling
                     StartPolling();

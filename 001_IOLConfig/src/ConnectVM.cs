@@ -417,6 +417,8 @@ namespace IOLConfig
 
         void OpenSetIPDlgCommandImpl()
         {
+            // The dialog's commands go over the shared link, which is pointed at the typed address.
+            MainViewModel._commsInterface.ConfigureCommsWEth(TimeoutPolicy.NoTimeout, 0, CommPort, ConnectionType.Ethernet, 1, Int32.Parse(BaudRate), 5000, DeviceParity, CancellationToken.None, DeviceIPAddr, DeviceIPPortNum);
             SetIPAddressDlg setIPDlg = new SetIPAddressDlg();
             SetIPAddressVM setIPVM = new SetIPAddressVM();
             setIPVM.TheModel = TheModel;

@@ -644,6 +644,7 @@ namespace IOLConfig
                     Utils.SendSentryMessage(new Dictionary<string, string> { { "Username", Environment.UserName }, { "FWPartNum", ModelNomenclatureStrs[2] }, { "FWVers", ModelNomenclatureStrs[3] }, { "FWBuildNum", ModelNomenclatureStrs[4] }, { "Device", ModelNomenclatureStrs[0] } }, "Prod  IOLConfig connected!");
 
                     this.Connected = true;
+                    TogglePollText = StopPollingTxt;
                     USBDevModel = ModelNomenclatureStrs[0];
                     _usbIOLMstrVM.ShowTriggerOut = !USBDevModel.Equals("DXMR190-8K");
                     this.CurrentScreen = _usbIOLMstrVM;

@@ -252,6 +252,8 @@ namespace IOLConfig
                         messageList.Clear();
                     }
                 });
+                // The list was filled in place on the worker thread: a new list lets the view show it.
+                DiscoveredDevices = new List<string>(DiscoveredDevices);
 
 
                 }//end of abort if statement

@@ -918,7 +918,8 @@ namespace IOLConfig
 
         /// <summary>
         /// The write twin of ReadRegData for _curPort: sends a write request with the data (sized
-        /// to bitLength, or to the data when bitLength is -1), then polls the status at +100 until
+        /// to bitLength, or to the data when bitLength is -1; values are big-endian, so padding
+        /// goes in front), then polls the status at +100 until
         /// the device is done (0x02) or reports an error (0x03). Returns "Success" when it is done.
         /// </summary>
         private string WriteIndSubInd(ushort index, ushort subIndex, List<byte> data, int bitLength = -1)
@@ -933,9 +934,10 @@ namespace IOLConfig
                     (byte)((index & 0xFF00) >> 8), (byte)(index & 0x00FF),
                     (byte)((subIndex & 0xFF00) >> 8), (byte)(subIndex & 0x00FF),
                     0x00, (byte)dataSize };
+                int pad = dataSize - data.Count;
                 for (int i = 0; i < dataSize; i++)
                 {
-                    request.Add(i < data.Count ? data[i] : (byte)0x00);
+                    request.Add(i < pad ? (byte)0x00 : data[i - pad]);
                 }
 
                 string reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, ((_curPort + 1) * 1000) + 300, 0x03, request);

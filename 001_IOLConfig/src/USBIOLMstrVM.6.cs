@@ -796,7 +796,8 @@ namespace IOLConfig
         private void StartPolling()
         {
             // Starts the first tick after 1 s and repeats every 2 s on a thread-pool thread.
-            // Calling this again replaces the reference without disposing the old timer.
+            // A running timer is stopped first, so only one timer polls.
+            StopPolling();
             pollTimer = new Timer(PollingTimerCallback, null, 1000, 2000);
         }
 

@@ -275,6 +275,8 @@ namespace IOLConfig
 
             var resultString = "";
             TheModel.IOLinkConfig.FWIDMismatchMsg = "";
+            TheModel.IOLinkConfig.ConfigMismatch = false;
+            TheModel.IOLinkConfig.ConfigMismatchMsg = "";
             try
             {
                 LxSerializer<IOLConfigElm> IOLConfigSerializer = new LxSerializer<IOLConfigElm>();
@@ -368,8 +370,6 @@ namespace IOLConfig
 
                     if (TheModel.IOLinkConfig.ParametersFlag == true)
                     {
-                        TheModel.IOLinkConfig.ConfigMismatch = false;
-                        TheModel.IOLinkConfig.ConfigMismatchMsg = "";
                         for (var n = 0; n < this.ActivePorts.Count; n++)
                         {
                             var displayForGrid = new List<ParamDisplayRow>();

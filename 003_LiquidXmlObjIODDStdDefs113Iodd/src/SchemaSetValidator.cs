@@ -9,7 +9,7 @@ namespace LiquidXmlObjIODDStdDefs113
 	public class SchemaSetValidator
 	{
 		/// <summary>
-		/// Reads the whole file; the handler is called once for each schema error.
+		/// Reads the whole file; the handler is called once for each schema error or warning.
 		/// </summary>
 		public void Validate(string path, ValidationEventHandler handler)
 		{
@@ -19,6 +19,8 @@ namespace LiquidXmlObjIODDStdDefs113
 				settings.Schemas.Add(null, XmlReader.Create(xsd));
 			}
 			settings.ValidationType = ValidationType.Schema;
+			// Warnings too: a root element from another namespace raises only a warning.
+			settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
 			settings.ValidationEventHandler += handler;
 			using (XmlReader reader = XmlReader.Create(path, settings))
 			{

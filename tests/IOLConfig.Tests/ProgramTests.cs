@@ -34,6 +34,13 @@ namespace IOLConfig.Tests
             Assert.False(model.IODDFile_Valid);
             Assert.Null(model.IODDFILE);
 
+            // A root from another namespace raises only a warning, and is refused as well.
+            string otherXml = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            File.WriteAllText(otherXml, "<IODevice xmlns=\"http://www.io-link.com/IODD/2009/11\"/>");
+            result = Utils.ValidateIODDFile(otherXml, model);
+            Assert.Equal("Fail", result[0]);
+            Assert.StartsWith("Warning", result[1]);
+
             // A valid file after a failure is valid again.
             Assert.Equal("Success", Utils.ValidateIODDFile(XmlBindingTests.DataFile(XmlBindingTests.IoddFile), model)[0]);
         }

@@ -123,9 +123,10 @@ namespace IOLConfig.Tests
             var vendorName = stdDefs.VariableCollection.Variables.Single(v => v.Id == "V_VendorName");
             Assert.Equal(64, Assert.IsType<Std.StringTCt>(vendorName.Datatype).FixedLength);
             Assert.Equal("Vendor Name", stdTexts[vendorName.Name.TextId]);
-            var command = Assert.IsType<Std.UIntegerTCt>(stdDefs.VariableCollection.Variables.Single(v => v.Id == "V_SystemCommand").Datatype);
-            Assert.Equal(130ul, command.SingleValues[0].Value1);
-            var switchType = Assert.IsType<Std.BooleanTCt>(stdDefs.DatatypeCollection.Datatypes.Single());
+            var command = stdDefs.VariableCollection.Variables.Single(v => v.Id == "V_SystemCommand");
+            var commandType = Assert.IsType<Std.UIntegerTCt>(stdDefs.DatatypeCollection.Datatypes.Single(d => d.Id == command.DatatypeRef.DatatypeId));
+            Assert.Equal("Restore factory settings", stdTexts[commandType.SingleValues.Single(v => v.Value1 == 130).Name.TextId]);
+            var switchType = stdDefs.DatatypeCollection.Datatypes.OfType<Std.BooleanTCt>().Single();
             Assert.Equal("On", stdTexts[switchType.SingleValues.Single(v => v.Value1).Name.TextId]);
 
             var units = new LxSerializer<Std.IODDStandardUnitDefinitionsElm>().Deserialize(InstallFile("IODD-StandardUnitDefinitions1.1.xml"));

@@ -512,16 +512,17 @@ namespace Iodd
 			get{ return this._ProfileBody; }
 			set{  this._ProfileBody = value; }
 		}
+		private CommNetworkProfileTCt _CommNetworkProfile = new CommNetworkProfileTCt();
+
 		/// <summary>
 		/// Gets or sets the required CommNetworkProfile element (schema definition of type 'CommNetworkProfileT')
 		/// </summary>
 		[LxElementCt(3, "CommNetworkProfile", "http://www.io-link.com/IODD/2010/10", MinOccurs = 1, MaxOccurs = 1)]
-		public CommNetworkProfileTCt CommNetworkProfile { get; set; }
-		/// <summary>
-		/// Unlike the other required children, CommNetworkProfile is a plain auto-property with no
-		/// initializer, so it starts null. It must be assigned before the document holds all six
-		/// required elements.
-		/// </summary>
+		public CommNetworkProfileTCt CommNetworkProfile
+		{
+			get{ return this._CommNetworkProfile; }
+			set{  this._CommNetworkProfile = value; }
+		}
 		private ExternalTextCollectionTCt _ExternalTextCollection = new ExternalTextCollectionTCt();
 
 		/// <summary>

@@ -107,6 +107,11 @@ namespace IOLConfig.Tests
 
             validator.Validate(IoddWithout("Stamp"), (s, e) => errors.Add(e));
             Assert.Single(errors);
+
+            // A new document holds its required CommNetworkProfile child, as it holds the others.
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            new LxSerializer<IODeviceElm>().Serialize(path, new IODeviceElm(), null, null);
+            Assert.Contains(XDocument.Load(path).Root.Elements(), e => e.Name.LocalName == "CommNetworkProfile");
         }
 
         [Fact]

@@ -512,37 +512,48 @@ namespace IOLConfig
                 ModbusProto tmmemb = new ModbusProto(MainViewModel._commsInterface);
                 tmmemb.Start();
                 tmmemb.MessageFormat = PacketFormat.RTU;
-                // Function 0x10 writes multiple registers. It writes 1 register (2 bytes) at
-                // 0x025A; the high byte is 0 and the low byte is NewSlaveID. For example,
-                // NewSlaveID 5 writes the value 0x0005.
-                tmmemb.TXCommand = 0x10;
-                // byte.Parse throws for values outside 0-255 or non-numeric text, so the current
-                // SlaveID must be a valid byte.
-                tmmemb.SlaveID = byte.Parse(SlaveID);
-                tmmemb.Payload.Add(0x02);
-                tmmemb.Payload.Add(0x5A);
-                tmmemb.Payload.Add(0x00);
-                tmmemb.Payload.Add(0x01);
-                tmmemb.Payload.Add(0x02);
-                tmmemb.Payload.Add(0x00);
-                // The cast keeps only the low 8 bits, so a NewSlaveID of 300 would be sent as 44.
-                tmmemb.Payload.Add((byte)NewSlaveID);
-                _messages.Clear();
-                _messages.Add(tmmemb);
-
-                if (tmmemb.Send_NoOpenDispose(_messages))
+                // The port opened by Start is stopped in every case, also when parsing or the
+                // send throws.
+                try
                 {
-                    // The property is set from the worker thread, so the UI change relies on the
-                    // binding marshalling property-change events.
-                    SlaveID = NewSlaveID.ToString();
-                    MessageBox.Show("SID updated successfully", "Update Successful", MessageBoxButton.OK, MessageBoxImage.Information);
+                    // Function 0x10 writes multiple registers. It writes 1 register (2 bytes) at
+                    // 0x025A; the high byte is 0 and the low byte is NewSlaveID. For example,
+                    // NewSlaveID 5 writes the value 0x0005.
+                    tmmemb.TXCommand = 0x10;
+                    // byte.Parse throws for values outside 0-255 or non-numeric text; that is
+                    // reported as a failed update below.
+                    tmmemb.SlaveID = byte.Parse(SlaveID);
+                    tmmemb.Payload.Add(0x02);
+                    tmmemb.Payload.Add(0x5A);
+                    tmmemb.Payload.Add(0x00);
+                    tmmemb.Payload.Add(0x01);
+                    tmmemb.Payload.Add(0x02);
+                    tmmemb.Payload.Add(0x00);
+                    // The cast keeps only the low 8 bits, so a NewSlaveID of 300 would be sent as 44.
+                    tmmemb.Payload.Add((byte)NewSlaveID);
+                    _messages.Clear();
+                    _messages.Add(tmmemb);
+
+                    if (tmmemb.Send_NoOpenDispose(_messages))
+                    {
+                        // The property is set from the worker thread, so the UI change relies on the
+                        // binding marshalling property-change events.
+                        SlaveID = NewSlaveID.ToString();
+                        MessageBox.Show("SID updated successfully", "Update Successful", MessageBoxButton.OK, MessageBoxImage.Information);
+                    }
+                    else
+                    {
+                        MessageBox.Show("SID failed to update", "Update Failed", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    }
                 }
-                else
+                catch (Exception)
                 {
                     MessageBox.Show("SID failed to update", "Update Failed", MessageBoxButton.OK, MessageBoxImage.Warning);
                 }
-
-                tmmemb.Stop();
+                finally
+                {
+                    tmmemb.Stop();
+                }
             });           
             return;
         }

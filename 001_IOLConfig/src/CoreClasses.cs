@@ -129,6 +129,7 @@ namespace IOLConfig
     {
         public ushort SubIndex { get; set; }    //Subindex to access. Used when performing Get/Set commands
         public string DefaultVal { get; set; }   //DefaultValue of this record item
+        public List<SingleValue> SingleValues { get; set; }   //SingleValues of this record item
 
         public StdRecItem() { }
     }

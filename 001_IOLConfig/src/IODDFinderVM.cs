@@ -108,16 +108,28 @@ namespace IOLConfig
             // long.
             for (int i = 0; i < TheModel.IODDFinder.DeviceNames.Count; i++)
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 // Example: vendor 310 and device 42 give
                 // …?vendorId=310&deviceId=42&ioLinkRev=1.1&format=xml.
                 string requestUri = URI_PART1 + TheModel.IODDFinder.VendorIDs[i] + URI_PART2 + TheModel.IODDFinder.DeviceIDs[i] + URI_PART3;
 
                 client.DefaultRequestHeaders.Add(REQ_HEADER_NAME, REQ_HEADER_DESC);
 
-                HttpResponseMessage getResponse = await client.GetAsync(requestUri);
+                // A site that cannot be reached counts like a refused request: the device's IODD
+                // is then loaded by hand.
+                HttpResponseMessage getResponse = null;
+                try
+                {
+                    getResponse = await client.GetAsync(requestUri);
+                }
+                catch (HttpRequestException)
+                {
+                }
+                catch (System.Threading.Tasks.TaskCanceledException)
+                {
+                }
 
-                if (getResponse.StatusCode.Equals(HttpStatusCode.OK))
+                if (getResponse != null && getResponse.StatusCode.Equals(HttpStatusCode.OK))
                 {
                     var getResult = getResponse.Content;
 
@@ -159,6 +171,7 @@ namespace IOLConfig
                     _tmpFilenames.Add("");
                     _tmpMessages.Add("Fail");
                 }
+                getResponse?.Dispose();
             }            
             // Results are assigned only after every device is processed; the caller reads them
             // once the window closes.

@@ -670,6 +670,9 @@ namespace IOLConfig
             catch (Exception exc)
             {
                 Utils.SendSentryMessage(new Dictionary<string, string> { { "Event", "OnModbusDeviceConnectFAIL" }, { "Username", Environment.UserName }, { "Exc", exc.Message } }, "Prod  OnModbusDeviceConnect failed.");
+                _dialogResult = "";
+                _connHealth.SetHealth(3);
+                MessageBox.Show("Failed to connect: " + exc.Message);
             }
         }
 
@@ -791,7 +794,9 @@ namespace IOLConfig
             bool retValue = false;
             try
             {
-                string updateURL = @"http://updates.example/iolinkconfig/updates.xml";
+                // The list and the installer are fetched over HTTPS only, so neither can be
+                // swapped on the way.
+                string updateURL = @"https://updates.example/iolinkconfig/updates.xml";
 
                 WebClient wc = new WebClient();
 
@@ -810,7 +815,7 @@ namespace IOLConfig
                         Version currentVersion = Assembly.GetExecutingAssembly().GetName().Version;
                         _curVersion = currentVersion.ToString();
 
-                        if (newVersion.CompareTo(currentVersion) > 0)
+                        if (newVersion.CompareTo(currentVersion) > 0 && node.Attributes["loc"].InnerText.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                         {
                             //found the latest version
                             _updatePath = node.Attributes["loc"].InnerText;

@@ -23,6 +23,7 @@ namespace IOLConfig
         private string _selectedDevice;
         private bool _confirmButtonEnabled;
         private bool _abort;
+        private readonly object _discoveredIPsLock = new object();
         #endregion
 
         #region PublicProperties
@@ -292,10 +293,16 @@ namespace IOLConfig
             if (e.Reply != null && e.Reply.Status == System.Net.NetworkInformation.IPStatus.Success)
             {
                 string ip = e.UserState.ToString();
-                List<string> ipList = new List<string>(DiscoveredIPs);
-                ipList.Add(ip);
-                DiscoveredIPs = ipList;
+                // Replies complete on pool threads at the same time, so the copy and replace is
+                // done under a lock to lose none of them.
+                lock (_discoveredIPsLock)
+                {
+                    List<string> ipList = new List<string>(DiscoveredIPs);
+                    ipList.Add(ip);
+                    DiscoveredIPs = ipList;
+                }
             }
+            ((System.Net.NetworkInformation.Ping)sender).Dispose();
 
         }
         private void IPAddressSelectionChangedCMDImpl()

@@ -90,10 +90,16 @@ namespace IOLConfig
         public async void LoadedMainWindowImpl()
         {
             // The images are read from fixed paths on drive C; a missing file makes BitmapImage
-            // throw here.
-            IOLStartupJPEG = new BitmapImage(new Uri("C:\\" + ProgFilesFolder + "\\IOLConfig\\IOLStartupJPEG.jpg"));
+            // throw, and the page is then shown without the pictures not yet loaded.
+            try
+            {
+                IOLStartupJPEG = new BitmapImage(new Uri("C:\\" + ProgFilesFolder + "\\IOLConfig\\IOLStartupJPEG.jpg"));
 
-            BannerLogoSrcLoc = new BitmapImage(new Uri("C:\\" + ProgFilesFolder + "\\IOLConfig\\BannerLogo.jpg"));
+                BannerLogoSrcLoc = new BitmapImage(new Uri("C:\\" + ProgFilesFolder + "\\IOLConfig\\BannerLogo.jpg"));
+            }
+            catch (Exception)
+            {
+            }
 
         }
         public void StartPageConnectCmdImpl(object param)

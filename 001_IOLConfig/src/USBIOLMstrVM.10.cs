@@ -107,9 +107,9 @@ namespace IOLConfig
 
                     byte dataMask = 0;
 
-                    // Items shorter than 8 bits go here even when they cross a byte boundary. The
-                    // mask is a byte, so bits that would go past bit 7 are dropped.
-                    if (lengthIn8BitBytes < 1)
+                    // Items shorter than 8 bits that fit in one byte go here. One that crosses a
+                    // byte boundary is read bit by bit further down.
+                    if (lengthIn8BitBytes < 1 && intrabyteBitOffset + curItem.LengthOfDataInBits <= 8)
                     {
                         lengthIn8BitBytes = 1;
 
@@ -221,9 +221,9 @@ namespace IOLConfig
                                     valToUse32[0] = ProcDataINBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataINSize - 1 - firstByteOffset];
                                     valToUse32[1] = ProcDataINBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataINSize - 1 - firstByteOffset - 1];
                                     valToUse32[2] = ProcDataINBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataINSize - 1 - firstByteOffset - 2];
-                                    // The top byte is zero, so a signed 24-bit value is never
-                                    // sign-extended. For example, 0xFFFFFF reads as 16777215 for
-                                    // both types.
+                                    // The top byte is zero for an unsigned value. A signed 24-bit
+                                    // value is sign-extended, so 0xFFFFFF reads as -1 for IntegerT
+                                    // and as 16777215 for UIntegerT.
                                     valToUse32[3] = 0;
 
                                     if (curItem.SimpleTypeName.Contains("UInteger"))
@@ -233,6 +233,7 @@ namespace IOLConfig
                                     }
                                     else if (curItem.SimpleTypeName.Contains("IntegerT"))
                                     {
+                                        valToUse32[3] = (byte)(valToUse32[2] >= 0x80 ? 0xFF : 0x00);
                                         Int32 toUse32 = BitConverter.ToInt32(valToUse32, 0);
                                         curRow.ProcDataINVal = toUse32.ToString();
                                     }
@@ -387,11 +388,11 @@ namespace IOLConfig
                             string headerString = "Sample #,Date/Time";
                             foreach (var curRow in NewProcDataINDispRows)
                             {
-                                // Names and values are joined with no quoting, so a comma inside
-                                // either one moves the CSV columns.
+                                // Names and values are quoted, with inner quotes doubled, so a
+                                // comma inside either one stays in its CSV column.
                                 headerString += string.Format(
-                                   ",{0}",
-                                   curRow.ProcDataINText);
+                                   ",\"{0}\"",
+                                   curRow.ProcDataINText.Replace("\"", "\"\""));
                             }
 
                             _dataRecordEntryList.Add(headerString);
@@ -404,8 +405,8 @@ namespace IOLConfig
                         foreach (var curRow in NewProcDataINDispRows)
                         {
                             entryString += string.Format(
-                               ",{0}",
-                               curRow.ProcDataINVal);
+                               ",\"{0}\"",
+                               curRow.ProcDataINVal?.Replace("\"", "\"\""));
                         }
 
                         _dataRecordEntryList.Add(entryString);
@@ -542,7 +543,7 @@ namespace IOLConfig
 
                         byte dataMask = 0;
 
-                        if (lengthIn8BitBytes < 1)
+                        if (lengthIn8BitBytes < 1 && intrabyteBitOffset + curItem.LengthOfDataInBits <= 8)
                         {
                             lengthIn8BitBytes = 1;
 
@@ -582,10 +583,12 @@ namespace IOLConfig
                                         byte byteA = (ProcDataOUTBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataOUTSize - 1 - firstByteOffset]);
                                         byte byteB = (ProcDataOUTBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataOUTSize - 1 - firstByteOffset - 1]);
 
-                                        // Output values are always shown unsigned, with the byte
-                                        // nearest the end of the buffer as least significant.
-                                        // Example: byteA=0x34 and byteB=0x12 give 4660.
-                                        curRow.ProcDataOUTVal = ((byteB * 0x100) + (byteA)).ToString();
+                                        // The byte nearest the end of the buffer is least
+                                        // significant. Example: byteA=0x34 and byteB=0x12 give
+                                        // 4660. An IntegerT value is shown signed.
+                                        int outVal16 = (byteB * 0x100) + (byteA);
+                                        bool signedOut16 = curItem.SimpleTypeName.Contains("IntegerT") && !curItem.SimpleTypeName.Contains("UInteger");
+                                        curRow.ProcDataOUTVal = (signedOut16 ? (short)outVal16 : outVal16).ToString();
                                         break;
 
                                     case 3:
@@ -605,9 +608,11 @@ namespace IOLConfig
                                         byte valCC = (ProcDataOUTBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataOUTSize - 1 - firstByteOffset - 2]);
                                         byte valDD = (ProcDataOUTBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataOUTSize - 1 - firstByteOffset - 3]);
 
-                                        // valDD*0x1000000 is computed as int, so if valDD is 0x80
-                                        // or more the sum wraps and shows as negative.
-                                        curRow.ProcDataOUTVal = ((valDD * 0x1000000) + (valCC * 0x10000) + (valBB * 0x100) + (valAA)).ToString();
+                                        // The sum is computed as long, so a top byte of 0x80 or more
+                                        // stays unsigned. An IntegerT value is shown signed.
+                                        long outVal32 = (valDD * 0x1000000L) + (valCC * 0x10000) + (valBB * 0x100) + (valAA);
+                                        bool signedOut32 = curItem.SimpleTypeName.Contains("IntegerT") && !curItem.SimpleTypeName.Contains("UInteger");
+                                        curRow.ProcDataOUTVal = (signedOut32 ? (int)outVal32 : outVal32).ToString();
                                         break;
 
 
@@ -768,9 +773,9 @@ namespace IOLConfig
                 bool gotSendResult = false;
                 bool appHadError = false;
                 byte respLength = 0;
-                // No limit on tries or time: if the status never becomes 0x02 or 0x03, or every
-                // read fails, this loop never ends.
-                while (!gotSendResult && !appHadError)
+                // Polling gives up after the 5000 ms the link is configured to wait, if the status
+                // never becomes 0x02 or 0x03 or every read fails; nothing is read then.
+                while (!gotSendResult && !appHadError && curStopWatch.ElapsedMilliseconds < 5000)
                 {
 
                     //Insert retry delay, longer if conntype is tcp
@@ -920,7 +925,8 @@ namespace IOLConfig
         /// The write twin of ReadRegData for _curPort: sends a write request with the data (sized
         /// to bitLength, or to the data when bitLength is -1; values are big-endian, so padding
         /// goes in front), then polls the status at +100 until
-        /// the device is done (0x02) or reports an error (0x03). Returns "Success" when it is done.
+        /// the device is done (0x02) or reports an error (0x03), for at most 5000 ms. Returns
+        /// "Success" when it is done.
         /// </summary>
         private string WriteIndSubInd(ushort index, ushort subIndex, List<byte> data, int bitLength = -1)
         {
@@ -947,7 +953,8 @@ namespace IOLConfig
                     return reply;
                 }
 
-                while (true)
+                Stopwatch statusWatch = Stopwatch.StartNew();
+                while (statusWatch.ElapsedMilliseconds < 5000)
                 {
                     System.Threading.Thread.Sleep(TheModel.ConnectionSettings.ConnType == ConnectionType.EthTCP ? 250 : 25);
                     List<byte> status = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((_curPort + 1) * 1000) + 100, 6, Transport);
@@ -970,6 +977,8 @@ namespace IOLConfig
                         return "Failed: the device reported an error";
                     }
                 }
+                MainViewModel._connHealth.SetHealth(3);
+                return "Failed: no final status from the master";
             }
         }
 
@@ -1011,8 +1020,8 @@ namespace IOLConfig
                 bool appHadError = false;
                 byte respLength = 0;
                 // There is no delay between status polls here, so the loop keeps reading until a
-                // final status arrives.
-                while (!gotSendResult && !appHadError)
+                // final status arrives, or for at most 5000 ms.
+                while (!gotSendResult && !appHadError && curStopWatch.ElapsedMilliseconds < 5000)
                 {
                     
                     List<byte> ISDURespHoldReg = _iolDevice.ReadModbusHoldingRegs

@@ -301,7 +301,8 @@ namespace IOLConfig
 
         /// <summary>
         /// Reads and processes the port configuration, then reads two holding registers for the
-        /// port to refresh the input status and the trigger output state.
+        /// port to refresh the input status and the trigger output state. A failed configuration
+        /// read ends it there.
         /// </summary>
         async private void ReadMasterPortSettingsCMDImpl(object portNum)
         {
@@ -314,6 +315,12 @@ namespace IOLConfig
             if (ReadIOLMasterPortConfigData(NumPortsSupported, false, numPort))
             {
                 ProcessPortConfigData(NumPortsSupported, false, numPort);
+            }
+            else
+            {
+                // The failure has been reported; polling resumes and no success is shown.
+                _inhibitPolling = false;
+                return;
             }
             // The register block is chosen by port: (port + 1) * 1000. Port index 2 uses 3000, and
             // the register at 3050 is read below. The value used is the byte at offset 4 of the
@@ -489,166 +496,179 @@ namespace IOLConfig
             // would block here until the dialog closed, so the write below would never start.
             pw.Dispatcher.BeginInvoke(new Action(() => { pw.ShowDialog(); }));
 
-            await Task.Run(() =>
+            try
             {
-                // Rows are expected to be grouped by VarName, with the subindex rows of one
-                // variable next to each other. The first row seeds the current group. This
-                // indexing throws if the port has no parameter rows.
-                string varName = ParamDispRows[_curPort][0].VarName;
-                int varIndex = ParamDispRows[_curPort][0].VarIndex;
-                List<int> subInds = new List<int>();
-                List<string> vals = new List<string>();
-                List<byte> writeData = null;
-                List<int> indChanged = new List<int>();
-                List<bool> rw = new List<bool>();
-                // counter is the row's position in ParamDispRows[_curPort]. The same position is
-                // used later to update _savedDispRows, so both lists must stay in the same order.
-                int counter = 0;
-                bool doAWrite = false;
-
-                foreach (ParamDisplayRow r in ParamDispRows[_curPort])
+                await Task.Run(() =>
                 {
-                    // A new VarName closes the previous group. If any row in that group changed,
-                    // the whole variable is packed and written at subindex 0, not just the changed
-                    // subindex. For example, rows A.1, A.2*, B.1 (where * means changed) write A
-                    // once, when B.1 is reached.
-                    if (!varName.Equals(r.VarName))
+                    // Rows are expected to be grouped by VarName, with the subindex rows of one
+                    // variable next to each other. The first row seeds the current group. This
+                    // indexing throws if the port has no parameter rows.
+                    string varName = ParamDispRows[_curPort][0].VarName;
+                    int varIndex = ParamDispRows[_curPort][0].VarIndex;
+                    List<int> subInds = new List<int>();
+                    List<string> vals = new List<string>();
+                    List<byte> writeData = null;
+                    List<int> indChanged = new List<int>();
+                    List<bool> rw = new List<bool>();
+                    // counter is the row's position in ParamDispRows[_curPort]. The same position is
+                    // used later to update _savedDispRows, so both lists must stay in the same order.
+                    int counter = 0;
+                    bool doAWrite = false;
+
+                    foreach (ParamDisplayRow r in ParamDispRows[_curPort])
+                    {
+                        // A new VarName closes the previous group. If any row in that group changed,
+                        // the whole variable is packed and written at subindex 0, not just the changed
+                        // subindex. For example, rows A.1, A.2*, B.1 (where * means changed) write A
+                        // once, when B.1 is reached.
+                        if (!varName.Equals(r.VarName))
+                        {
+                            if (doAWrite)
+                            {
+                                writeData = PutVarDataIntoPositions(varName, varIndex, subInds, vals, rw, _curPort);
+                                if (writeData != null)
+                                {
+                                    // A null result from PutVarDataIntoPositions skips the write for
+                                    // this variable. Its rows are still copied into the saved rows
+                                    // further down.
+                                    WriteIndSubInd((ushort)varIndex, 0, writeData, -1);
+    							}
+                            }
+                            doAWrite = false;
+                            varName = r.VarName;
+                            varIndex = r.VarIndex;
+                            subInds.Clear();
+                            vals.Clear();
+                            rw.Clear();
+                            subInds.Add(r.VarSubindex);
+                            // A row whose RW text contains "ro" is passed as not writable, so
+                            // PutVarDataIntoPositions can tell read-only positions apart.
+                            rw.Add(r.RW.Contains("ro") ? false : true);
+                            string valu = "";
+
+                            // Combo rows display text but store a value. The index of the displayed
+                            // text in SingleValDispText selects the matching entry in SingleValValues.
+                            if (r.EditType == "comboEditor")
+                            {
+                                int dispIndex = r.SingleValDispText.IndexOf(r.Value);
+                                if (dispIndex >= 0)
+                                {
+                                    valu = r.SingleValValues[dispIndex];
+                                }
+                                else // Memory aware conditions.....
+                                {
+                                    Dictionary<string, string> logthis = new Dictionary<string, string>();
+                                    logthis["Event"] = "WriteParamFAIL";
+                                    logthis["Username"] = Environment.UserName;
+                                    logthis["DeviceType"] = IOLMstrName;
+                                    logthis["ProductID"] = TheModel.IOLDevInfos[_curPort].DevData.ProductID.Trim('\0');
+                                    logthis["DeviceID"] = TheModel.IOLDevInfos[_curPort].DevData.DevID;
+                                    logthis["ExecCmd"] = r.ExecutableCommand;
+                                    logthis["RowVal"] = r.Value;
+                                    logthis["idx"] = dispIndex.ToString();
+                                    Utils.SendSentryMessage(logthis, "Prod  Write params failed for comboEditor. Index not valid.");
+                                }
+                            }
+                            else
+                            {
+                                // Non-combo values are converted back from their displayed form using
+                                // the row's Gradient before they are packed.
+                                valu = ConvertValueBack(r.Value, r.Gradient);
+                            }
+                            vals.Add(valu);
+                        }
+                        else
+                        {
+                            subInds.Add(r.VarSubindex);
+                            rw.Add(r.RW.Contains("ro") ? false : true);
+                            string valu = "";
+
+                            if (r.EditType == "comboEditor")
+                            {
+                                int dispIndex = r.SingleValDispText.IndexOf(r.Value);
+                                if (dispIndex >= 0)
+                                {
+                                    valu = r.SingleValValues[dispIndex];
+                                }
+                                else // Memory aware conditions.....
+                                {
+                                    Dictionary<string, string> logthis = new Dictionary<string, string>();
+                                    logthis["Event"] = "WriteParamFAIL";
+                                    logthis["Username"] = Environment.UserName;
+                                    logthis["DeviceType"] = IOLMstrName;
+                                    logthis["ProductID"] = TheModel.IOLDevInfos[_curPort].DevData.ProductID.Trim('\0');
+                                    logthis["DeviceID"] = TheModel.IOLDevInfos[_curPort].DevData.DevID;
+                                    logthis["ExecCmd"] = r.ExecutableCommand;
+                                    logthis["RowVal"] = r.Value;
+                                    logthis["idx"] = dispIndex.ToString();
+                                    Utils.SendSentryMessage(logthis, "Prod  Write params failed for comboEditor. Index not valid.");
+                                }
+                            }
+                            else
+                            {
+                                valu = ConvertValueBack(r.Value, r.Gradient);
+                            }
+                            vals.Add(valu);
+                        }
+                        // One changed row is enough to make the whole variable group be written.
+                        if (r.IsValueChanged)
+                        {
+                            indChanged.Add(counter);
+                            doAWrite = true;
+                        }
+                        counter++;
+                    }
+                    // Now need to write the final one
+                    if (subInds.Count > 0)
                     {
                         if (doAWrite)
                         {
                             writeData = PutVarDataIntoPositions(varName, varIndex, subInds, vals, rw, _curPort);
                             if (writeData != null)
                             {
-                                // A null result from PutVarDataIntoPositions skips the write for
-                                // this variable. Its rows are still copied into the saved rows
-                                // further down.
                                 WriteIndSubInd((ushort)varIndex, 0, writeData, -1);
-							}
+    						}
                         }
-                        doAWrite = false;
-                        varName = r.VarName;
-                        varIndex = r.VarIndex;
-                        subInds.Clear();
-                        vals.Clear();
-                        rw.Clear();
-                        subInds.Add(r.VarSubindex);
-                        // A row whose RW text contains "ro" is passed as not writable, so
-                        // PutVarDataIntoPositions can tell read-only positions apart.
-                        rw.Add(r.RW.Contains("ro") ? false : true);
-                        string valu = "";
+                    }
+                    // This copies the written values into _savedDispRows so that the next change check
+                    // compares against what was just sent. Clearing IsValueChanged removes the changed
+                    // marker.
+                    for (int i = 0; i < indChanged.Count; i++) // Use the list of changed row numbers to copy the updated values into the "saved" rows
+                    {
+                        _savedDispRows[_curPort][indChanged[i]].Value = ParamDispRows[_curPort][indChanged[i]].Value;
+                        ParamDispRows[_curPort][indChanged[i]].IsValueChanged = false;
+                    }
+                    if (_theGrids.Count > 0) // This allows the GridControl to recognize the "changes" that have been made and display the red triangle next to the changed values
+                    {
+                        foreach (GridControl thisGrid in _theGrids)
+                        {
+                            // This code runs on a pool thread, so each grid refresh has to go through
+                            // that grid's own dispatcher.
+                            thisGrid.Dispatcher.Invoke((Action)(() =>
+                            {
+                                thisGrid.RefreshData();
+                            }));
+                        }
+                    }
+                    UpdateProcessData();
+                });
 
-                        // Combo rows display text but store a value. The index of the displayed
-                        // text in SingleValDispText selects the matching entry in SingleValValues.
-                        if (r.EditType == "comboEditor")
-                        {
-                            int dispIndex = r.SingleValDispText.IndexOf(r.Value);
-                            if (dispIndex >= 0)
-                            {
-                                valu = r.SingleValValues[dispIndex];
-                            }
-                            else // Memory aware conditions.....
-                            {
-                                Dictionary<string, string> logthis = new Dictionary<string, string>();
-                                logthis["Event"] = "WriteParamFAIL";
-                                logthis["Username"] = Environment.UserName;
-                                logthis["DeviceType"] = IOLMstrName;
-                                logthis["ProductID"] = TheModel.IOLDevInfos[_curPort].DevData.ProductID.Trim('\0');
-                                logthis["DeviceID"] = TheModel.IOLDevInfos[_curPort].DevData.DevID;
-                                logthis["ExecCmd"] = r.ExecutableCommand;
-                                logthis["RowVal"] = r.Value;
-                                logthis["idx"] = dispIndex.ToString();
-                                Utils.SendSentryMessage(logthis, "Prod  Write params failed for comboEditor. Index not valid.");
-                            }
-                        }
-                        else
-                        {
-                            // Non-combo values are converted back from their displayed form using
-                            // the row's Gradient before they are packed.
-                            valu = ConvertValueBack(r.Value, r.Gradient);
-                        }
-                        vals.Add(valu);
-                    }
-                    else
-                    {
-                        subInds.Add(r.VarSubindex);
-                        rw.Add(r.RW.Contains("ro") ? false : true);
-                        string valu = "";
-
-                        if (r.EditType == "comboEditor")
-                        {
-                            int dispIndex = r.SingleValDispText.IndexOf(r.Value);
-                            if (dispIndex >= 0)
-                            {
-                                valu = r.SingleValValues[dispIndex];
-                            }
-                            else // Memory aware conditions.....
-                            {
-                                Dictionary<string, string> logthis = new Dictionary<string, string>();
-                                logthis["Event"] = "WriteParamFAIL";
-                                logthis["Username"] = Environment.UserName;
-                                logthis["DeviceType"] = IOLMstrName;
-                                logthis["ProductID"] = TheModel.IOLDevInfos[_curPort].DevData.ProductID.Trim('\0');
-                                logthis["DeviceID"] = TheModel.IOLDevInfos[_curPort].DevData.DevID;
-                                logthis["ExecCmd"] = r.ExecutableCommand;
-                                logthis["RowVal"] = r.Value;
-                                logthis["idx"] = dispIndex.ToString();
-                                Utils.SendSentryMessage(logthis, "Prod  Write params failed for comboEditor. Index not valid.");
-                            }
-                        }
-                        else
-                        {
-                            valu = ConvertValueBack(r.Value, r.Gradient);
-                        }
-                        vals.Add(valu);
-                    }
-                    // One changed row is enough to make the whole variable group be written.
-                    if (r.IsValueChanged)
-                    {
-                        indChanged.Add(counter);
-                        doAWrite = true;
-                    }
-                    counter++;
-                }
-                // Now need to write the final one
-                if (subInds.Count > 0)
+                if (_needToReadAfterParamsWrite[_curPort])
                 {
-                    if (doAWrite)
-                    {
-                        writeData = PutVarDataIntoPositions(varName, varIndex, subInds, vals, rw, _curPort);
-                        if (writeData != null)
-                        {
-                            WriteIndSubInd((ushort)varIndex, 0, writeData, -1);
-						}
-                    }
+                    await ReadParamsFromDevice(_curPort);
                 }
-                // This copies the written values into _savedDispRows so that the next change check
-                // compares against what was just sent. Clearing IsValueChanged removes the changed
-                // marker.
-                for (int i = 0; i < indChanged.Count; i++) // Use the list of changed row numbers to copy the updated values into the "saved" rows
-                {
-                    _savedDispRows[_curPort][indChanged[i]].Value = ParamDispRows[_curPort][indChanged[i]].Value;
-                    ParamDispRows[_curPort][indChanged[i]].IsValueChanged = false;
-                }
-                if (_theGrids.Count > 0) // This allows the GridControl to recognize the "changes" that have been made and display the red triangle next to the changed values
-                {
-                    foreach (GridControl thisGrid in _theGrids)
-                    {
-                        // This code runs on a pool thread, so each grid refresh has to go through
-                        // that grid's own dispatcher.
-                        thisGrid.Dispatcher.Invoke((Action)(() =>
-                        {
-                            thisGrid.RefreshData();
-                        }));
-                    }
-                }
-                UpdateProcessData();
-            });
-
-            if (_needToReadAfterParamsWrite[_curPort])
-            {
-                await ReadParamsFromDevice(_curPort);
             }
-            pw.Close();
+            catch (Exception exc)
+            {
+                // A failed write or read-back is reported, so the dialog below still closes and
+                // the caller clears _writingParams.
+                Utils.SendSentryMessage(new Dictionary<string, string> { { "Event", "WriteParamFAIL" }, { "Username", Environment.UserName }, { "Exc", exc.Message } }, "Prod  Write params failed.");
+                MessageBox.Show("Command failed");
+            }
+            finally
+            {
+                pw.Close();
+            }
         }
 
         /// <summary>

@@ -526,6 +526,8 @@ namespace IOLConfig
             progWinRP.DataContext = progVm;
             progWinRP.Owner = Application.Current.MainWindow;
             progWinRP.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            bool progWinClosed = false;
+            progWinRP.Closed += (s, e) => progWinClosed = true;
 
             // ShowDialog is queued through the Dispatcher so this method keeps running instead of
             // waiting for the modal dialog.
@@ -534,94 +536,103 @@ namespace IOLConfig
                 progWinRP.ShowDialog();
             }));
 
-            // Device reads run on a worker thread so the progress dialog keeps responding.
-            await Task.Run(() =>
+            // The dialog is closed even when a read throws; the exception then goes on to the
+            // caller.
+            try
             {
-                List<ParamDisplayRow> finalDispEntries = new List<ParamDisplayRow>();
+                // Device reads run on a worker thread so the progress dialog keeps responding.
+                await Task.Run(() =>
+                {
+                    List<ParamDisplayRow> finalDispEntries = new List<ParamDisplayRow>();
 
-                MenuItem executeMenuItem = null;
-                foreach (MenuItem mi in TheModel.IOLDevInfos[portNum].IoddData.Menus.MenuItems)
-                {
-                    if (mi.Id.Equals(TheModel.IOLDevInfos[portNum].IoddData.Menus.MaintMenuSet.ParamMenu))
+                    MenuItem executeMenuItem = null;
+                    foreach (MenuItem mi in TheModel.IOLDevInfos[portNum].IoddData.Menus.MenuItems)
                     {
-                        executeMenuItem = mi;
-                        break;
-                    }
-                }
-                if (executeMenuItem != null)
-                {
-                    if (executeMenuItem.MenuRefs.Count > 0)
-                    {
-                        foreach (var mnuRef in executeMenuItem.MenuRefs)
+                        if (mi.Id.Equals(TheModel.IOLDevInfos[portNum].IoddData.Menus.MaintMenuSet.ParamMenu))
                         {
-                            bool conditionVarValSuccess = true;
-                            // A conditional menu reference is shown only when the condition
-                            // variable's current value equals Cond.Val. The variable is read from
-                            // the device only if it has no cached value.
-                            if (mnuRef.Cond != null)
+                            executeMenuItem = mi;
+                            break;
+                        }
+                    }
+                    if (executeMenuItem != null)
+                    {
+                        if (executeMenuItem.MenuRefs.Count > 0)
+                        {
+                            foreach (var mnuRef in executeMenuItem.MenuRefs)
                             {
-                                UserVar refdVar = FindUserVar(mnuRef.Cond.Id, portNum);
-                                if (refdVar != null)
+                                bool conditionVarValSuccess = true;
+                                // A conditional menu reference is shown only when the condition
+                                // variable's current value equals Cond.Val. The variable is read from
+                                // the device only if it has no cached value.
+                                if (mnuRef.Cond != null)
                                 {
-                                    if (refdVar.CurVal.Count == 0)
+                                    UserVar refdVar = FindUserVar(mnuRef.Cond.Id, portNum);
+                                    if (refdVar != null)
                                     {
-                                        refdVar.CurVal = ReadRegData(refdVar.Index, 0, portNum);
-                                    }
-
-                                    conditionVarValSuccess = CheckConditionVal(mnuRef, refdVar, portNum);
-                                    if (conditionVarValSuccess)
-                                        _needToReadAfterParamsWrite[_curPort] = true;
-                                }
-                            }
-
-                            if (conditionVarValSuccess)
-                            {
-                                foreach (MenuItem menuItem in TheModel.IOLDevInfos[portNum].IoddData.Menus.MenuItems)
-                                {
-                                    // Uses Contains rather than equality, so the first menu whose
-                                    // Id contains the reference ID is used.
-                                    if (menuItem.Id.Contains(mnuRef.ID))
-                                    {
-                                        if (!string.IsNullOrEmpty(menuItem.Name))
+                                        if (refdVar.CurVal.Count == 0)
                                         {
-                                            finalDispEntries.AddRange(ProcessParamMenu(menuItem, portNum, menuItem.Name));
+                                            refdVar.CurVal = ReadRegData(refdVar.Index, 0, portNum);
                                         }
-                                        else
-                                        {
-                                            finalDispEntries.AddRange(ProcessParamMenu(menuItem, portNum));
-                                        }
-                                        break;
+
+                                        conditionVarValSuccess = CheckConditionVal(mnuRef, refdVar, portNum);
+                                        if (conditionVarValSuccess)
+                                            _needToReadAfterParamsWrite[portNum] = true;
                                     }
                                 }
+
+                                if (conditionVarValSuccess)
+                                {
+                                    foreach (MenuItem menuItem in TheModel.IOLDevInfos[portNum].IoddData.Menus.MenuItems)
+                                    {
+                                        // Uses Contains rather than equality, so the first menu whose
+                                        // Id contains the reference ID is used.
+                                        if (menuItem.Id.Contains(mnuRef.ID))
+                                        {
+                                            if (!string.IsNullOrEmpty(menuItem.Name))
+                                            {
+                                                finalDispEntries.AddRange(ProcessParamMenu(menuItem, portNum, menuItem.Name));
+                                            }
+                                            else
+                                            {
+                                                finalDispEntries.AddRange(ProcessParamMenu(menuItem, portNum));
+                                            }
+                                            break;
+                                        }
+                                    }
+                                }
                             }
-                        }
-                        if (executeMenuItem.VarRefs.Count > 0)
-                        {
-                            ProcessVarRefsInMenu(executeMenuItem, executeMenuItem.Name, finalDispEntries, portNum);
-                        }
-                        // The displayed rows and a clean copy for change detection are both
-                        // replaced, so edits not yet written are lost.
-                        ParamDispRows[portNum] = finalDispEntries;
-                        RaisePropertiesChanged("ParamDispRows");
-                        SetSavedDispRows(finalDispEntries, portNum);
-                    }
-                    else
-                    {
-                        //Just one menu item
-                        if (!string.IsNullOrEmpty(executeMenuItem.Name))
-                        {
-                            ParamDispRows[portNum] = ProcessParamMenu(executeMenuItem, portNum, executeMenuItem.Name);
+                            if (executeMenuItem.VarRefs.Count > 0)
+                            {
+                                ProcessVarRefsInMenu(executeMenuItem, executeMenuItem.Name, finalDispEntries, portNum);
+                            }
+                            // The displayed rows and a clean copy for change detection are both
+                            // replaced, so edits not yet written are lost.
+                            ParamDispRows[portNum] = finalDispEntries;
+                            RaisePropertiesChanged("ParamDispRows");
+                            SetSavedDispRows(finalDispEntries, portNum);
                         }
                         else
                         {
-                            ParamDispRows[portNum] = ProcessParamMenu(executeMenuItem, portNum);
+                            //Just one menu item
+                            if (!string.IsNullOrEmpty(executeMenuItem.Name))
+                            {
+                                ParamDispRows[portNum] = ProcessParamMenu(executeMenuItem, portNum, executeMenuItem.Name);
+                            }
+                            else
+                            {
+                                ParamDispRows[portNum] = ProcessParamMenu(executeMenuItem, portNum);
+                            }
+                            SetSavedDispRows(ParamDispRows[portNum], portNum);
                         }
-                        SetSavedDispRows(ParamDispRows[portNum], portNum);
                     }
-                }
-            });
-
-            while (!progWinRP.IsVisible) { Thread.Sleep(100); } progWinRP.Close();
+                });
+            }
+            finally
+            {
+                // Waits, without blocking the dispatcher, until the queued dialog is shown, unless
+                // the user has closed it already.
+                while (!progWinRP.IsVisible && !progWinClosed) { await Task.Delay(100); } if (!progWinClosed) progWinRP.Close();
+            }
 
             WriteParameterButtonsEnable[portNum] = true;
             RaisePropertiesChanged("WriteParameterButtonsEnable");
@@ -783,9 +794,9 @@ namespace IOLConfig
                             if (recItem.SubIndex == recRefMnu.Subindex)
                             {
                                 newEntry.ExecutableCommand = newEntry.ExecutableCommand + '.' + recItem.Name;
-                                // An empty decode result shows "Err". A subindex missing from a
-                                // non-empty result throws KeyNotFoundException.
-                                newEntry.Value = subIdxAndVals.Count > 0 ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
+                                // A subindex missing from the decode result, or an empty
+                                // result, shows "Err".
+                                newEntry.Value = subIdxAndVals.ContainsKey((int)recItem.SubIndex) ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
                                 newEntry.VarName = recRefMnu.ID;
                                 newEntry.Unit = GetUnitAbbr(recRefMnu.UnitCode.ToString());
                                 // With no gradient the scale factor is 1, so the value is shown
@@ -827,7 +838,7 @@ namespace IOLConfig
                                 if (recItem.SubIndex == recRefMnu.Subindex)
                                 {
                                     newEntry.ExecutableCommand = newEntry.ExecutableCommand + '.' + recItem.Name;
-                                    newEntry.Value = subIdxAndVals.Count > 0 ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
+                                    newEntry.Value = subIdxAndVals.ContainsKey((int)recItem.SubIndex) ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
                                     newEntry.VarName = recRefMnu.ID;
                                     newEntry.Unit = GetUnitAbbr(recRefMnu.UnitCode.ToString());
                                     newEntry.Gradient = recRefMnu.Gradient == string.Empty ? "1" : recRefMnu.Gradient;
@@ -928,7 +939,7 @@ namespace IOLConfig
                                     // It is lower-cased so the "ro" check below matches.
                                     newSimpleParam.RW = string.IsNullOrEmpty(recItem.ReadWrite) ?
                                         TheModel.IOLDevInfos[portNum].IoddData.Variables.Overlay.ReadWrite : recItem.ReadWrite.ToLower();
-                                    newSimpleParam.Value = subIdxAndVals.Count > 0 ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
+                                    newSimpleParam.Value = subIdxAndVals.ContainsKey((int)recItem.SubIndex) ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
                                     newSimpleParam.VarName = recRefMnu.ID;
                                     newSimpleParam.VarIndex = 1;
                                     newSimpleParam.VarSubindex = recItem.SubIndex;
@@ -980,7 +991,7 @@ namespace IOLConfig
                                             newEntry.ExecutableCommand = theRefdVar.Name + '.' + recItem.Name;
                                             newEntry.ColName = !string.IsNullOrEmpty(colName) ? colName : "Record Items";
                                             newEntry.RW = theRefdVar.ReadWrite;
-                                            newEntry.Value = subIndexAndVal.Count > 0 ? subIndexAndVal[(int)recItem.SubIndex] : "Err";
+                                            newEntry.Value = subIndexAndVal.ContainsKey((int)recItem.SubIndex) ? subIndexAndVal[(int)recItem.SubIndex] : "Err";
                                             newEntry.VarName = recRefMnu.ID;
                                             newEntry.Unit = GetUnitAbbr(recRefMnu.UnitCode.ToString());
                                             newEntry.Gradient = recRefMnu.Gradient == string.Empty ? "1" : recRefMnu.Gradient;

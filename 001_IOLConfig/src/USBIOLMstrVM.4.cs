@@ -94,9 +94,8 @@ namespace IOLConfig
                                     newEntry.RW = menuVar.ReadWrite;
 
                                     // Count > 0 does not prove this subindex is present, because
-                                    // CalcSubIndexVal can skip some lengths. The later branches
-                                    // use ContainsKey instead.
-                                    newEntry.Value = SubIdxRetVals.Count > 0 ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
+                                    // CalcSubIndexVal can skip some lengths, so ContainsKey is used.
+                                    newEntry.Value = SubIdxRetVals.ContainsKey((int)ri.SubIndex) ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
 
                                     newEntry.VarName = var.VariableID;
                                     newEntry.VarIndex = menuVar.Index;
@@ -159,7 +158,7 @@ namespace IOLConfig
                         // value adds a row.
                         foreach (SingleValue sv in constThatMenuRefers.SingleValues)
                         {
-                            if (var.ValueRef.Equals(sv.Val))
+                            if (string.Equals(var.ValueRef, sv.Val))
                             {
                                 ParamDisplayRow newEntry = new ParamDisplayRow();
 
@@ -221,7 +220,7 @@ namespace IOLConfig
                                     newEntry.ColName = colName;
                                 else
                                     newEntry.ColName = "Record Items";
-                                newEntry.Value = SubIdxRetVals.Count > 0 ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
+                                newEntry.Value = SubIdxRetVals.ContainsKey((int)ri.SubIndex) ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
 
                                 newEntry.VarName = var.VariableID;
                                 newEntry.VarIndex = acceleratorVar.Index;

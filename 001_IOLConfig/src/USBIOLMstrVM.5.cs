@@ -555,7 +555,13 @@ namespace IOLConfig
             PortConfigs[portToWrite].Pin4DiagMode = Pin4DiagDisp[portToWrite].Value ? 1 : 0;
 
             bytesToWrite = PortConfigs[portToWrite].GetBytes();
-            string resp = _iolDevice.WriteModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portToWrite + 1) * 1000) + 850, 9, bytesToWrite, Transport);
+            string resp;
+            // Like the output-state write below, this takes the shared lock so it cannot
+            // interleave with a poll on the same link.
+            lock (MainViewModel.lockObj)
+            {
+                resp = _iolDevice.WriteModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portToWrite + 1) * 1000) + 850, 9, bytesToWrite, Transport);
+            }
             if (resp.Contains("Success"))
             {
                 w1 = true;

@@ -194,9 +194,9 @@ namespace IOLConfig
                             responseComplete = false;
                             isErrorResponse = false;
                             // Polls the result code at offset 100 until it is 2 (complete) or 3
-                            // (error). There is no retry limit or delay, so any other code, or
-                            // empty reads, keep it looping.
-                            while (!responseComplete && !isErrorResponse)
+                            // (error), for at most 5000 ms; then the direct parameters are not read.
+                            DateTime pollDeadline = DateTime.Now.AddMilliseconds(5000);
+                            while (!responseComplete && !isErrorResponse && DateTime.Now < pollDeadline)
                             {
                                 //make sure we get a full or partial success response
                                 iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, (((portNum + 1) * 1000) + 100) /* portStartIndex */,
@@ -552,9 +552,10 @@ namespace IOLConfig
                 {
                     //Time_Code == 3 => RESERVED
                     Tc = 0;
-                    // Values above 132.8 ms keep base 0 and step 1. A whole number is left
-                    // unchanged here, and ConvertCycleTimeBack will then return 0 for it.
+                    // Values above 132.8 ms cannot be encoded: ConvertCycleTimeBack returns 0 for
+                    // them, so the value is snapped to 0 and the user is told.
                     Ms = 1.0;
+                    parseRequired = true;
                 }
                 // Rounding to one decimal before the whole-number test absorbs floating error, for
                 // example 10.399999 / 0.4.
@@ -661,7 +662,7 @@ namespace IOLConfig
 
         /// <summary>
         /// Reads Direct Parameter page 2 with the same request and poll sequence as page 1. It
-        /// returns an empty list when the request or the read fails, and polls with no retry limit
+        /// returns an empty list when the request or the read fails, and polls for at most 5000 ms
         /// until it gets code 2 or 3.
         /// </summary>
         private List<byte> ReadDirectParam2Bytes(int portNum)
@@ -677,7 +678,8 @@ namespace IOLConfig
                 //wait for success or error response codes, read back all the data
                 bool responseComplete = false;
                 bool isErrorResponse = false;
-                while (!responseComplete && !isErrorResponse)
+                DateTime pollDeadline = DateTime.Now.AddMilliseconds(5000);
+                while (!responseComplete && !isErrorResponse && DateTime.Now < pollDeadline)
                 {
                     //make sure we get a full or partial success response
                     iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, (((portNum + 1) * 1000) + 100) /* portStartIndex */,

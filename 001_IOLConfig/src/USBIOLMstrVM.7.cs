@@ -560,19 +560,20 @@ namespace IOLConfig
             IOLConfig.DeviceConfig.FirmwareVersion.Value1 = FWVersion;
 
             // The file is written twice. First it is serialised, then it is read back, line 1 is
-            // removed, and a checksum line is appended.
-            IOLConfigSerializer.Serialize( fileName, IOLConfig, null, null);
-
-            List<string> fileContents = System.IO.File.ReadLines(fileName).ToList<string>();
-            // Remove by value deletes the first line whose text equals line 1. In most cases that
-            // is line 1 itself.
-            fileContents.Remove(fileContents[1]);
-            // The checksum covers all remaining lines joined with CRLF plus a final CRLF. Whatever
-            // checks the file must rebuild exactly this text.
-            fileContents.Add(Utils.GetChecksumString(string.Join("\r\n", fileContents) + "\r\n", false));
-
+            // removed, and a checksum line is appended. A path that cannot be written is reported
+            // as a failed save.
             try
             {
+                IOLConfigSerializer.Serialize( fileName, IOLConfig, null, null);
+
+                List<string> fileContents = System.IO.File.ReadLines(fileName).ToList<string>();
+                // Remove by value deletes the first line whose text equals line 1. In most cases that
+                // is line 1 itself.
+                fileContents.Remove(fileContents[1]);
+                // The checksum covers all remaining lines joined with CRLF plus a final CRLF. Whatever
+                // checks the file must rebuild exactly this text.
+                fileContents.Add(Utils.GetChecksumString(string.Join("\r\n", fileContents) + "\r\n", false));
+
                 System.IO.File.WriteAllLines(fileName, fileContents.ToArray<string>());
                 TheModel.IOLinkConfig.SaveSuccessful = true;
                 resultString = $"SUCCESS";

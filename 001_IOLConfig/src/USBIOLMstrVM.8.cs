@@ -295,7 +295,7 @@ namespace IOLConfig
                                 singleValues.Add(singleValue);
                             }
 
-                            tempStdVar.SingleValues = singleValues;
+                            tempRecItem.SingleValues = singleValues;
                         }
                         stdrecs.Add(tempRecItem);
                     }
@@ -620,8 +620,10 @@ namespace IOLConfig
                             tempLen = (ushort)recitem.SimpleType.BitLen;
                             foreach (var valRange in recitem.SimpleType.ValueRanges)
                             {
-                                tempProcDataItem.UpperBound = Int64.Parse(valRange.Upper);
-                                tempProcDataItem.LowerBound = Int64.Parse(valRange.Lower);
+                                // Float bounds such as 0.5 or 1E+10 are parsed as numbers and
+                                // cut to whole ones, as the bounds are whole numbers.
+                                tempProcDataItem.UpperBound = (long)Double.Parse(valRange.Upper);
+                                tempProcDataItem.LowerBound = (long)Double.Parse(valRange.Lower);
                             }
                         }
                         else

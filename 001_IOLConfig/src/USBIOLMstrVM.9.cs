@@ -29,6 +29,8 @@ namespace IOLConfig
         foreach (ProcessDataTCt pdct in TheModel.IOLDevInfos[portNum].IODDFILE.ProfileBody.DeviceFunction.ProcessDataCollection.ProcessData)
         {
           count += 1;
+          // Each layout is checked afresh, so a subindex found for an earlier one stops nothing.
+          foundCondition = false;
           // Register reads cost a device round trip. One read is made per candidate layout until a
           // match is found.
           UserVar tmpUV = FindUserVar(pdct.Condition.VariableId, portNum);
@@ -773,9 +775,14 @@ namespace IOLConfig
           TabsVisible[i] = false;
         OnCleanupAfterDisconnect(new StringEventArgs(""));
       }
-      // These run for every payload, including one that is neither a number nor "Full".
+      // These run for every payload, including one that is neither a number nor "Full". A single
+      // port's disconnect clears only that port's product name.
       _parentVM.StatusLabelStr = string.Empty;
-      Array.Clear(IOLProdNames, 0, IOLProdNames.Length);
+      if (Int32.TryParse(e.Payload, out portnum))
+        IOLProdNames[portnum] = null;
+      else
+        Array.Clear(IOLProdNames, 0, IOLProdNames.Length);
+      RaisePropertiesChanged("IOLProdNames");
       RaisePropertiesChanged("TabsVisible");
     }
     private void ClearIODDFinderData()

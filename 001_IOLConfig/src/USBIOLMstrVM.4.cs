@@ -938,7 +938,15 @@ namespace IOLConfig
 
         private void ReadISDUImpl()
         {
-            ReadIndSubInd(UInt16.Parse(ReadIndex), UInt16.Parse(ReadSubIndex));
+            // Index text that is not a number is reported instead of ending the program.
+            try
+            {
+                ReadIndSubInd(UInt16.Parse(ReadIndex), UInt16.Parse(ReadSubIndex));
+            }
+            catch (Exception)
+            {
+                System.Windows.MessageBox.Show("Command failed");
+            }
         }
 
         private async void WriteISDUImpl()
@@ -951,11 +959,22 @@ namespace IOLConfig
                 await System.Threading.Tasks.Task.Delay(10);
             }
             _inhibitPolling = true;
-            WriteIndSubInd(UInt16.Parse(WriteIndex), UInt16.Parse(WriteSubIndex), WriteBytesRaw, -1);  //-1 -> just use size of WriteBytesRaw
-            //now grab any PDO's that might be returned as a result of the write
-            UpdateProcessData();
-
-            _inhibitPolling = false;
+            // Index text that is not a number, or a failed write or update, is reported, and
+            // polling resumes in every case.
+            try
+            {
+                WriteIndSubInd(UInt16.Parse(WriteIndex), UInt16.Parse(WriteSubIndex), WriteBytesRaw, -1);  //-1 -> just use size of WriteBytesRaw
+                //now grab any PDO's that might be returned as a result of the write
+                UpdateProcessData();
+            }
+            catch (Exception)
+            {
+                System.Windows.MessageBox.Show("Command failed");
+            }
+            finally
+            {
+                _inhibitPolling = false;
+            }
         }
 
         private void RadChangeToCharCmdImpl()

@@ -392,7 +392,7 @@ namespace IOLConfig
                                 // comma inside either one stays in its CSV column.
                                 headerString += string.Format(
                                    ",\"{0}\"",
-                                   curRow.ProcDataINText.Replace("\"", "\"\""));
+                                   curRow.ProcDataINText?.Replace("\"", "\"\""));
                             }
 
                             _dataRecordEntryList.Add(headerString);

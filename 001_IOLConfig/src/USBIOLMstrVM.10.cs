@@ -569,6 +569,8 @@ namespace IOLConfig
 
                             try
                             {
+                                // An IntegerT value is shown signed, any other unsigned.
+                                bool signedOut = curItem.SimpleTypeName.Contains("IntegerT") && !curItem.SimpleTypeName.Contains("UInteger");
                                 switch (lengthIn8BitBytes)
                                 {
                                     case 1:
@@ -585,10 +587,9 @@ namespace IOLConfig
 
                                         // The byte nearest the end of the buffer is least
                                         // significant. Example: byteA=0x34 and byteB=0x12 give
-                                        // 4660. An IntegerT value is shown signed.
+                                        // 4660.
                                         int outVal16 = (byteB * 0x100) + (byteA);
-                                        bool signedOut16 = curItem.SimpleTypeName.Contains("IntegerT") && !curItem.SimpleTypeName.Contains("UInteger");
-                                        curRow.ProcDataOUTVal = (signedOut16 ? (short)outVal16 : outVal16).ToString();
+                                        curRow.ProcDataOUTVal = (signedOut ? (short)outVal16 : outVal16).ToString();
                                         break;
 
                                     case 3:
@@ -609,10 +610,9 @@ namespace IOLConfig
                                         byte valDD = (ProcDataOUTBytes[TheModel.IOLDevInfos[portNum].DevData.ProcDataOUTSize - 1 - firstByteOffset - 3]);
 
                                         // The sum is computed as long, so a top byte of 0x80 or more
-                                        // stays unsigned. An IntegerT value is shown signed.
+                                        // stays unsigned.
                                         long outVal32 = (valDD * 0x1000000L) + (valCC * 0x10000) + (valBB * 0x100) + (valAA);
-                                        bool signedOut32 = curItem.SimpleTypeName.Contains("IntegerT") && !curItem.SimpleTypeName.Contains("UInteger");
-                                        curRow.ProcDataOUTVal = (signedOut32 ? (int)outVal32 : outVal32).ToString();
+                                        curRow.ProcDataOUTVal = (signedOut ? (int)outVal32 : outVal32).ToString();
                                         break;
 
 

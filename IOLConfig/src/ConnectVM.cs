@@ -365,7 +365,7 @@ namespace IOLConfig
             if (SerialChecked == true)
             {
                 Settings.Default.SerialChecked = true;
-                TheModel.ConnectionSettings.ConnType = ConnectionType.SERIAL;
+                TheModel.ConnectionSettings.ConnType = ConnectionType.Serial;
                 TheModel.ConnectionSettings.DeviceIPAddress = "";
                 TheModel.ConnectionSettings.DevicePortNum = 0;
                 // int.Parse throws on an empty or non-numeric SlaveID, so the slave ID must be
@@ -375,7 +375,7 @@ namespace IOLConfig
             else
             {
                 Settings.Default.SerialChecked = false;
-                TheModel.ConnectionSettings.ConnType = ConnectionType.ETH;
+                TheModel.ConnectionSettings.ConnType = ConnectionType.Ethernet;
                 TheModel.ConnectionSettings.DeviceIPAddress = DeviceIPAddr;
                 TheModel.ConnectionSettings.DevicePortNum = DeviceIPPortNum;                
             }
@@ -448,7 +448,7 @@ namespace IOLConfig
                     TimeoutPolicy policy2 = TimeoutPolicy.Retry3Times;
                     // Timeout of 150 is shorter than the 400 used for the write, because up to 245
                     // addresses may be polled in turn.
-                    MainViewModel._commsInterface.ConfigureCommsWEth(policy2, 0, CommPort, ConnectionType.SERIAL, 0, Int32.Parse(BaudRate), 150, DeviceParity, token, "", 0);
+                    MainViewModel._commsInterface.ConfigureCommsWEth(policy2, 0, CommPort, ConnectionType.Serial, 0, Int32.Parse(BaudRate), 150, DeviceParity, token, "", 0);
 
                     ModbusProto tmmemb = new ModbusProto(MainViewModel._commsInterface);
                     tmmemb.Start();
@@ -508,7 +508,7 @@ namespace IOLConfig
                 CancellationToken token = cts.Token;
                 List<CommsLib.IMessage> _messages = new List<CommsLib.IMessage>();
                 TimeoutPolicy policy = TimeoutPolicy.Retry3Times;
-                MainViewModel._commsInterface.ConfigureCommsWEth(policy, 0, CommPort, ConnectionType.SERIAL, 0, Int32.Parse(BaudRate), 400, DeviceParity, token, "", 0);
+                MainViewModel._commsInterface.ConfigureCommsWEth(policy, 0, CommPort, ConnectionType.Serial, 0, Int32.Parse(BaudRate), 400, DeviceParity, token, "", 0);
                 ModbusProto tmmemb = new ModbusProto(MainViewModel._commsInterface);
                 tmmemb.Start();
                 tmmemb.MessageFormat = PacketFormat.RTU;

@@ -484,7 +484,7 @@ namespace IOLConfig
             CancellationTokenSource tokenSource = new CancellationTokenSource();
             CancellationToken ct = tokenSource.Token;
             // baudRate must parse as an integer, or int.Parse throws before any traffic is sent.
-            commsIfc.ConfigureCommsWEth(Comms.TimeoutPolicy.MsgTimeout, 0, commPort, Comms.ConnectionType.Wired, 1, int.Parse(baudRate), 1000, paritySel, ct, "", 0);
+            commsIfc.ConfigureCommsWEth(Comms.TimeoutPolicy.MsgTimeout, 0, commPort, Comms.ConnectionType.Serial, 1, int.Parse(baudRate), 1000, paritySel, ct, "", 0);
             GregBusProto p = new GregBusProto(commsIfc);
             p.MessageFormat = Comms.PacketFormat.Untagged;
             p.CommandCode = 0x04; //write command

@@ -200,7 +200,7 @@ namespace IOLConfig
 
                 // Success means only that the link reported CommOK; the reply contents are not
                 // checked.
-                if (setComms.RXStatus == CommsLib.Comms.Errors.CommOK)
+                if (setComms.RXStatus == CommsLib.Comms.Errors.noError)
                     return Task.FromResult(true);
                 else
                     return Task.FromResult(false);

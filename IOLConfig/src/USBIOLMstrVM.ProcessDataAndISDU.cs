@@ -779,7 +779,7 @@ namespace IOLConfig
                 {
 
                     //Insert retry delay, longer if conntype is tcp
-                    if (TheModel.ConnectionSettings.ConnType == ConnectionType.EthTCP)
+                    if (TheModel.ConnectionSettings.ConnType == ConnectionType.Ethernet)
                     {
                         // TCP gets a longer wait between status polls than serial.
                         System.Threading.Thread.Sleep(250);
@@ -956,7 +956,7 @@ namespace IOLConfig
                 Stopwatch statusWatch = Stopwatch.StartNew();
                 while (statusWatch.ElapsedMilliseconds < 5000)
                 {
-                    System.Threading.Thread.Sleep(TheModel.ConnectionSettings.ConnType == ConnectionType.EthTCP ? 250 : 25);
+                    System.Threading.Thread.Sleep(TheModel.ConnectionSettings.ConnType == ConnectionType.Ethernet ? 250 : 25);
                     List<byte> status = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((_curPort + 1) * 1000) + 100, 6, Transport);
                     if (status.Count == 0)
                     {

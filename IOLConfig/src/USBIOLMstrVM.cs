@@ -794,7 +794,7 @@ namespace IOLConfig
         {
             get
             {               
-                if (this.TheModel.ConnectionSettings.ConnType == CommsLib.Comms.ConnectionType.ConnectUART)
+                if (this.TheModel.ConnectionSettings.ConnType == CommsLib.Comms.ConnectionType.Serial)
                 {
                     return "Serial";
                 }

@@ -12,18 +12,13 @@ namespace CommsLib
 {
     public class Comms
     {
-        /// <summary>Two links: serial and Ethernet; the other names are the callers' other spellings.</summary>
-        public enum ConnectionType
-        {
-            Serial = 0, SERIAL = Serial, Wired = Serial, ConnectUART = Serial,
-            Ethernet = 1, ETH = Ethernet, EthTCP = Ethernet
-        }
+        public enum ConnectionType { Serial, Ethernet }
 
         public enum TimeoutPolicy { MsgTimeout, Retry3Times, NoTimeout, BASED_ON_INCOMING_DATA, dontReceiveOutdatedReply }
 
         public enum PacketFormat { Untagged, RTU, DXM_A, Binary }
 
-        public enum Errors { noError = 0, CommOK = noError, Timeout, BadReply, NotConnected }
+        public enum Errors { noError, Timeout, BadReply, NotConnected }
 
         private TimeoutPolicy _policy;
         private string _commPort;

@@ -268,7 +268,7 @@ namespace IOLConfig
             SerialChecked = Settings.Default.SerialChecked;
             // EthernetChecked is kept as the negation of SerialChecked so the two radio buttons
             // stay exclusive; a null saved value leaves both unset.
-            EthernetChecked = SerialChecked == null ? (bool?)null : !(bool)SerialChecked;
+            EthernetChecked = SerialChecked == null ? null : !(bool)SerialChecked;
             
             RefreshPorts = new DelegateCommand(RefreshPortsImpl);
             ConnectCommand = new DelegateCommand<object>(ConnectMethod);
@@ -439,7 +439,7 @@ namespace IOLConfig
                 var badrcv = Utils.ReadGregBus(MainViewModel._commsInterface, CommPort, BaudRate, DeviceParity);
                 if (badrcv != null)
                 {
-                    int q = (int)badrcv[3];
+                    int q = badrcv[3];
                     foundID = q.ToString();
                 }
                 else //Boot loader read failed, we are probably in connectSIDChecker mode

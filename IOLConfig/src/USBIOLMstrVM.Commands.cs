@@ -201,10 +201,10 @@ namespace IOLConfig
             {
                 foreach (GridControl g in _theGrids)
                 {
-                    if (((FrameworkElement)g).Name == (string)gridName)
+                    if (g.Name == (string)gridName)
                     {
                         gridName = g;
-                        forPort = GetCurrentConfigPort(((FrameworkElement)g).Name);
+                        forPort = GetCurrentConfigPort(g.Name);
                         break;
                     }
                 }
@@ -644,10 +644,10 @@ namespace IOLConfig
                         {
                             // This code runs on a pool thread, so each grid refresh has to go through
                             // that grid's own dispatcher.
-                            thisGrid.Dispatcher.Invoke((Action)(() =>
+                            thisGrid.Dispatcher.Invoke(() =>
                             {
                                 thisGrid.RefreshData();
-                            }));
+                            });
                         }
                     }
                     UpdateProcessData();

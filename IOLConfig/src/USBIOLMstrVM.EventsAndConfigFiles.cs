@@ -322,20 +322,20 @@ namespace IOLConfig
                             // Mode, backup, input, output and behaviour values are stored as
                             // indices into the display lists. An index out of range throws, and
                             // the outer catch turns that into a load failure.
-                            portMode.Add(PortModeList[(int)IOLConfig.PortSetup.Ports[i].Mode]);
-                            portCycleTimes.Add((int)IOLConfig.PortSetup.Ports[i].CycleTime);
-                            portCycleTimesMs.Add(ConvertCycleTimeToMs((int)IOLConfig.PortSetup.Ports[i].CycleTime));
-                            vendorID.Add((int)IOLConfig.PortSetup.Ports[i].VendorID);
-                            deviceID.Add((uint)IOLConfig.PortSetup.Ports[i].DeviceID);
-                            validBackup.Add(ValidBackupList[(int)IOLConfig.PortSetup.Ports[i].ValidationBackup]);
-                            pin4InputType.Add(Pin4InputTypeList[(int)IOLConfig.PortSetup.Ports[i].D1InputType]);
-                            pin4OutputType.Add(Pin4OutputTypeList[(int)IOLConfig.PortSetup.Ports[i].D1OutputType]);
+                            portMode.Add(PortModeList[IOLConfig.PortSetup.Ports[i].Mode]);
+                            portCycleTimes.Add(IOLConfig.PortSetup.Ports[i].CycleTime);
+                            portCycleTimesMs.Add(ConvertCycleTimeToMs(IOLConfig.PortSetup.Ports[i].CycleTime));
+                            vendorID.Add(IOLConfig.PortSetup.Ports[i].VendorID);
+                            deviceID.Add(IOLConfig.PortSetup.Ports[i].DeviceID);
+                            validBackup.Add(ValidBackupList[IOLConfig.PortSetup.Ports[i].ValidationBackup]);
+                            pin4InputType.Add(Pin4InputTypeList[IOLConfig.PortSetup.Ports[i].D1InputType]);
+                            pin4OutputType.Add(Pin4OutputTypeList[IOLConfig.PortSetup.Ports[i].D1OutputType]);
                             d1OutputState.Add(IOLConfig.PortSetup.Ports[i].D1TriggerOutput);
                             d1Invert.Add(IOLConfig.PortSetup.Ports[i].D1InvertInput);
                             d1Diag.Add(IOLConfig.PortSetup.Ports[i].D1DiagMode);
-                            pin2IOBehavior.Add(IOBehaviorList[(int)IOLConfig.PortSetup.Ports[i].D2IOBehavior]);
+                            pin2IOBehavior.Add(IOBehaviorList[IOLConfig.PortSetup.Ports[i].D2IOBehavior]);
                             d2OutputState.Add(IOLConfig.PortSetup.Ports[i].D2TriggerOutput);
-                            pin2InputType.Add(Pin2InputTypeList[(int)IOLConfig.PortSetup.Ports[i].D2InputType]);
+                            pin2InputType.Add(Pin2InputTypeList[IOLConfig.PortSetup.Ports[i].D2InputType]);
                         }
                         PortModeDisp = portMode;
                         PortCycleTimesDisp = portCycleTimes;

@@ -97,7 +97,7 @@ namespace IOLConfig
                   Mask = CreateByteMask((ushort)tmpDT.BitLen, 0);
                   // This path reads from the start of CurVal, while the 2-byte case below counts
                   // from the end.
-                  curValue = (int)(tmpUV.CurVal[byteStart] & Mask);
+                  curValue = tmpUV.CurVal[byteStart] & Mask;
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace IOLConfig
                     case 1:
                       // A single-byte value is read from the first byte of CurVal. A two-byte
                       // value is read from the last two bytes.
-                      curValue = (int)tmpUV.CurVal[byteStart];
+                      curValue = tmpUV.CurVal[byteStart];
                       break;
                     case 2:
                       byte tmp = tmpUV.CurVal[(tmpUV.CurVal.Count - 1) - byteStart];
@@ -221,7 +221,7 @@ namespace IOLConfig
     {
       IODD_DataType retVal = new IODD_DataType();
       retVal.Id = curType.Id;
-      retVal.Type = ((DatatypeTCt)curType).GetType().Name;
+      retVal.Type = curType.GetType().Name;
       switch (retVal.Type)
       {
         case ("RecordTCt"):
@@ -298,7 +298,7 @@ namespace IOLConfig
             {
               ValueRange tmpR = new ValueRange();
               // The range name is the class name of the range object, not a text from the file.
-              tmpR.Name = ((UIntegerValueRangeTCt)uint_r).GetType().Name;
+              tmpR.Name = uint_r.GetType().Name;
               tmpR.Upper = uint_r.UpperValue.ToString();
               tmpR.Lower = uint_r.LowerValue.ToString();
               retVal.ValueRanges.Add(tmpR);
@@ -325,7 +325,7 @@ namespace IOLConfig
             foreach (IntegerValueRangeTCt int_r in tmpI.ValueRanges)
             {
               ValueRange tmpR = new ValueRange();
-              tmpR.Name = ((IntegerValueRangeTCt)int_r).GetType().Name;
+              tmpR.Name = int_r.GetType().Name;
               tmpR.Upper = int_r.UpperValue.ToString();
               tmpR.Lower = int_r.LowerValue.ToString();
               retVal.ValueRanges.Add(tmpR);
@@ -366,7 +366,7 @@ namespace IOLConfig
     private SimpleDataType ProcessSimpleDataType(SimpleDatatypeTCt simpleDatatype, int portNum)
     {
       SimpleDataType retVal = new SimpleDataType();
-      retVal.Type = ((SimpleDatatypeTCt)simpleDatatype).GetType().Name;
+      retVal.Type = simpleDatatype.GetType().Name;
       switch (retVal.Type)
       {
         case ("StringTCt"):
@@ -396,7 +396,7 @@ namespace IOLConfig
             foreach (UIntegerValueRangeTCt uint_r in tmpU.ValueRanges)
             {
               ValueRange tmpR = new ValueRange();
-              tmpR.Name = ((UIntegerValueRangeTCt)uint_r).GetType().Name;
+              tmpR.Name = uint_r.GetType().Name;
               tmpR.Upper = uint_r.UpperValue.ToString();
               tmpR.Lower = uint_r.LowerValue.ToString();
               retVal.ValueRanges.Add(tmpR);
@@ -422,7 +422,7 @@ namespace IOLConfig
             foreach (IntegerValueRangeTCt int_r in tmpI.ValueRanges)
             {
               ValueRange tmpR = new ValueRange();
-              tmpR.Name = ((IntegerValueRangeTCt)int_r).GetType().Name;
+              tmpR.Name = int_r.GetType().Name;
               tmpR.Upper = int_r.UpperValue.ToString();
               tmpR.Lower = int_r.LowerValue.ToString();
               retVal.ValueRanges.Add(tmpR);
@@ -461,7 +461,7 @@ namespace IOLConfig
             foreach (Float32ValueRangeTCt float_r in tmpF.ValueRanges)
             {
               ValueRange tmpR = new ValueRange();
-              tmpR.Name = ((Float32ValueRangeTCt)float_r).GetType().Name;
+              tmpR.Name = float_r.GetType().Name;
               tmpR.Upper = float_r.UpperValue.ToString();
               tmpR.Lower = float_r.LowerValue.ToString();
               retVal.ValueRanges.Add(tmpR);
@@ -530,7 +530,7 @@ namespace IOLConfig
             foreach (LiquidXmlObjIODDStdDefs113.Iodd.UIntegerValueRangeTCt uint_r in tmpU.ValueRanges)
             {
               ValueRange tmpR = new ValueRange();
-              tmpR.Name = ((LiquidXmlObjIODDStdDefs113.Iodd.UIntegerValueRangeTCt)uint_r).GetType().Name;
+              tmpR.Name = uint_r.GetType().Name;
               tmpR.Upper = uint_r.UpperValue.ToString();
               tmpR.Lower = uint_r.LowerValue.ToString();
               retVal.ValueRanges.Add(tmpR);
@@ -641,8 +641,8 @@ namespace IOLConfig
           Length = tmpINTCT.BitLength;
           foreach (IntegerValueRangeTCt int_r in tmpINTCT.ValueRanges)
           {
-            tmpRecord.UpperBound = (long)int_r.UpperValue;
-            tmpRecord.LowerBound = (long)int_r.LowerValue;
+            tmpRecord.UpperBound = int_r.UpperValue;
+            tmpRecord.LowerBound = int_r.LowerValue;
           }
         }
       }
@@ -650,16 +650,16 @@ namespace IOLConfig
       {
         BooleanTCt tmpBOOLCT = recitem.SimpleDatatype as BooleanTCt;
         Length = 1;  // per IO-Link spec 1.1
-        tmpRecord.UpperBound = (long)1;
-        tmpRecord.LowerBound = (long)0;
+        tmpRecord.UpperBound = 1;
+        tmpRecord.LowerBound = 0;
       }
       else if (typeName.Contains("StringT"))
       {
         StringTCt tmpSTRGCT = recitem.SimpleDatatype as StringTCt;
         // String length comes from FixedLength. The bounds are set to 0 because they do not apply.
-        Length = (ushort)tmpSTRGCT.FixedLength;
-        tmpRecord.UpperBound = (long)0;
-        tmpRecord.LowerBound = (long)0;
+        Length = tmpSTRGCT.FixedLength;
+        tmpRecord.UpperBound = 0;
+        tmpRecord.LowerBound = 0;
       }
       return Length;
     }
@@ -771,7 +771,7 @@ namespace IOLConfig
         if (ProcDataOUTDispRows != null)
           foreach (List<ProcessDataOUTDispRow> rows in ProcDataOUTDispRows.Values)
             rows.Clear();
-        for (int i = (int)0; i < NumPortsSupported; i++)
+        for (int i = 0; i < NumPortsSupported; i++)
           TabsVisible[i] = false;
         OnCleanupAfterDisconnect(new StringEventArgs(""));
       }

@@ -613,7 +613,7 @@ namespace IOLConfig
                         }
                         else if (tempSimpleType.Contains("BooleanT"))
                         {
-                            tempLen = (ushort)1;
+                            tempLen = 1;
                         }
                         else if (tempSimpleType.Contains("Float32T"))
                         {

@@ -241,11 +241,11 @@ namespace IOLConfig
                     // the number of data bytes already present. Example: size 5 with 2 bytes typed
                     // adds 3 zeros, then one odd-size pad, for 8 bytes or 4 registers. Input
                     // longer than the size is sent as typed.
-                    tmpList.Add((byte)0x00);
+                    tmpList.Add(0x00);
                 }
                 if (TheModel.IOLDevInfos[_curPort].DevData.ProcDataOUTSize % 2 != 0)
                 {
-                    tmpList.Add((byte)0x00);
+                    tmpList.Add(0x00);
                 }
 
                 while (_insidePolling)
@@ -291,10 +291,10 @@ namespace IOLConfig
             waitWin.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             // ShowDialog is queued through BeginInvoke so the modal loop does not block this
             // method; the window is closed after the worker returns.
-            waitWin.Dispatcher.BeginInvoke((Action)(()=>
+            waitWin.Dispatcher.BeginInvoke(() =>
             {
                 waitWin.ShowDialog();
-            }));
+            });
             
             await Task.Run(() =>
             {                

@@ -95,7 +95,7 @@ namespace IOLConfig
 
                                     // Count > 0 does not prove this subindex is present, because
                                     // CalcSubIndexVal can skip some lengths, so ContainsKey is used.
-                                    newEntry.Value = SubIdxRetVals.ContainsKey((int)ri.SubIndex) ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
+                                    newEntry.Value = SubIdxRetVals.ContainsKey(ri.SubIndex) ? SubIdxRetVals[ri.SubIndex] : "Err";
 
                                     newEntry.VarName = var.VariableID;
                                     newEntry.VarIndex = menuVar.Index;
@@ -220,7 +220,7 @@ namespace IOLConfig
                                     newEntry.ColName = colName;
                                 else
                                     newEntry.ColName = "Record Items";
-                                newEntry.Value = SubIdxRetVals.ContainsKey((int)ri.SubIndex) ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
+                                newEntry.Value = SubIdxRetVals.ContainsKey(ri.SubIndex) ? SubIdxRetVals[ri.SubIndex] : "Err";
 
                                 newEntry.VarName = var.VariableID;
                                 newEntry.VarIndex = acceleratorVar.Index;
@@ -269,7 +269,7 @@ namespace IOLConfig
                                         newEntry.ExecutableCommand = acceleratorVar.Name + "." + ri.Name;
                                         newEntry.RW = acceleratorVar.ReadWrite;
 
-                                        newEntry.Value = SubIdxRetVals.ContainsKey((int)ri.SubIndex) ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
+                                        newEntry.Value = SubIdxRetVals.ContainsKey(ri.SubIndex) ? SubIdxRetVals[ri.SubIndex] : "Err";
 
                                         newEntry.VarName = var.VariableID;
                                         newEntry.VarIndex = acceleratorVar.Index;
@@ -348,7 +348,7 @@ namespace IOLConfig
                                         newEntry.VarName = var.VariableID;
                                         newEntry.VarIndex = acceleratorVar.Index;
                                         newEntry.VarSubindex = ri.SubIndex;
-                                        newEntry.Value = SubIdxRetVals.ContainsKey((int)ri.SubIndex) ? SubIdxRetVals[(int)ri.SubIndex] : "Err";
+                                        newEntry.Value = SubIdxRetVals.ContainsKey(ri.SubIndex) ? SubIdxRetVals[ri.SubIndex] : "Err";
 
 
                                         if (var.HasButton)
@@ -797,8 +797,8 @@ namespace IOLConfig
                             // byte is the least significant. Example: vals {0x12, 0x34, 0x56,
                             // 0x78}, byteIndex 0 gives 0x12345678.
                             byte val3 = vals[vals.Count - 1 - byteIndex];
-                            byte val4 = (byte)vals[vals.Count - 1 - byteIndex - 1];
-                            byte val5 = (byte)vals[vals.Count - 1 - byteIndex - 2];
+                            byte val4 = vals[vals.Count - 1 - byteIndex - 1];
+                            byte val5 = vals[vals.Count - 1 - byteIndex - 2];
                             UInt32 val6 = (UInt32)(vals[vals.Count - 1 - byteIndex - 3] * 256 * 256 * 256 + (UInt32)val5 * 256 * 256 + val4 * 256 + val3);
                             string wholeStrVal32 = "";
                             if (signedVal)
@@ -808,7 +808,7 @@ namespace IOLConfig
                                     // Two's complement by hand: invert, add one, negate. The long
                                     // cast keeps temp + 1 from wrapping when val6 is 0x80000000;
                                     // example 0xFFFFFFFF gives temp 0, so the result is -1.
-                                    UInt32 temp = (UInt32)~val6;
+                                    UInt32 temp = ~val6;
                                     wholeStrVal32 = (0 - ((long)temp + 1)).ToString();
                                 }
                                 else

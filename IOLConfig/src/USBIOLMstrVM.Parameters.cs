@@ -305,7 +305,7 @@ namespace IOLConfig
                                                 if (TempVal < 0)
                                                 {
                                                     //We have a negative number
-                                                    twosComp = (UInt32)~((UInt32)Math.Abs(TempVal));
+                                                    twosComp = ~((UInt32)Math.Abs(TempVal));
                                                     twosComp++;
                                                 }
                                                 else
@@ -796,7 +796,7 @@ namespace IOLConfig
                                 newEntry.ExecutableCommand = newEntry.ExecutableCommand + '.' + recItem.Name;
                                 // A subindex missing from the decode result, or an empty
                                 // result, shows "Err".
-                                newEntry.Value = subIdxAndVals.ContainsKey((int)recItem.SubIndex) ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
+                                newEntry.Value = subIdxAndVals.ContainsKey(recItem.SubIndex) ? subIdxAndVals[recItem.SubIndex] : "Err";
                                 newEntry.VarName = recRefMnu.ID;
                                 newEntry.Unit = GetUnitAbbr(recRefMnu.UnitCode.ToString());
                                 // With no gradient the scale factor is 1, so the value is shown
@@ -838,7 +838,7 @@ namespace IOLConfig
                                 if (recItem.SubIndex == recRefMnu.Subindex)
                                 {
                                     newEntry.ExecutableCommand = newEntry.ExecutableCommand + '.' + recItem.Name;
-                                    newEntry.Value = subIdxAndVals.ContainsKey((int)recItem.SubIndex) ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
+                                    newEntry.Value = subIdxAndVals.ContainsKey(recItem.SubIndex) ? subIdxAndVals[recItem.SubIndex] : "Err";
                                     newEntry.VarName = recRefMnu.ID;
                                     newEntry.Unit = GetUnitAbbr(recRefMnu.UnitCode.ToString());
                                     newEntry.Gradient = recRefMnu.Gradient == string.Empty ? "1" : recRefMnu.Gradient;
@@ -939,7 +939,7 @@ namespace IOLConfig
                                     // It is lower-cased so the "ro" check below matches.
                                     newSimpleParam.RW = string.IsNullOrEmpty(recItem.ReadWrite) ?
                                         TheModel.IOLDevInfos[portNum].IoddData.Variables.Overlay.ReadWrite : recItem.ReadWrite.ToLower();
-                                    newSimpleParam.Value = subIdxAndVals.ContainsKey((int)recItem.SubIndex) ? subIdxAndVals[(int)recItem.SubIndex] : "Err";
+                                    newSimpleParam.Value = subIdxAndVals.ContainsKey(recItem.SubIndex) ? subIdxAndVals[recItem.SubIndex] : "Err";
                                     newSimpleParam.VarName = recRefMnu.ID;
                                     newSimpleParam.VarIndex = 1;
                                     newSimpleParam.VarSubindex = recItem.SubIndex;
@@ -991,7 +991,7 @@ namespace IOLConfig
                                             newEntry.ExecutableCommand = theRefdVar.Name + '.' + recItem.Name;
                                             newEntry.ColName = !string.IsNullOrEmpty(colName) ? colName : "Record Items";
                                             newEntry.RW = theRefdVar.ReadWrite;
-                                            newEntry.Value = subIndexAndVal.ContainsKey((int)recItem.SubIndex) ? subIndexAndVal[(int)recItem.SubIndex] : "Err";
+                                            newEntry.Value = subIndexAndVal.ContainsKey(recItem.SubIndex) ? subIndexAndVal[recItem.SubIndex] : "Err";
                                             newEntry.VarName = recRefMnu.ID;
                                             newEntry.Unit = GetUnitAbbr(recRefMnu.UnitCode.ToString());
                                             newEntry.Gradient = recRefMnu.Gradient == string.Empty ? "1" : recRefMnu.Gradient;

@@ -132,7 +132,7 @@ namespace IOLConfig
             try
             {
                 //Getting Device Status regs (7500 - 7593)
-                var iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 500), (byte)(17 * 4 + 7), Transport);
+                var iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 500), 17 * 4 + 7, Transport);
                 if (iolData.Count > 0)
                 {
                     TheModel.IOLDevInfos[portNum].PDIValid = (iolData[6] & 0x01) != 0;
@@ -176,7 +176,7 @@ namespace IOLConfig
                     TheModel.IOLDevInfos[portNum].DevData.VendorText = System.Text.Encoding.ASCII.GetString(iolData.ToArray(), 89, 64);
 
                     //Getting Identification regs
-                    iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 575), (byte)(30 * 3 + 6), Transport);
+                    iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 575), 30 * 3 + 6, Transport);
                     if (iolData.Count > 0)
                     {
                         TheModel.IOLDevInfos[portNum].DevData.ProductName = System.Text.Encoding.ASCII.GetString(iolData.ToArray(), 3, 64);
@@ -187,7 +187,7 @@ namespace IOLConfig
                         MainViewModel._notes.AddLine(testMsg);
 
                         //get direct params so we can find iodd file match
-                        bool isSuccessResponse = SendISDURequest(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000) + 300, (byte)3 /* uiIndex */, new List<byte>{ 0 /* uiSubIndex */, 1 /* disableSerialization */,
+                        bool isSuccessResponse = SendISDURequest(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000) + 300, 3 /* uiIndex */, new List<byte>{ 0 /* uiSubIndex */, 1 /* disableSerialization */,
                                                                                                                         0 /* downloadLength */, 0 /* downloadData[0] */, 0 /* downloadData[1] */, 0 }).Contains("Success");
                         if (isSuccessResponse)
                         {
@@ -200,7 +200,7 @@ namespace IOLConfig
                             {
                                 //make sure we get a full or partial success response
                                 iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, (((portNum + 1) * 1000) + 100) /* portStartIndex */,
-                                                                (byte)5 /* wordsToRead */, Transport);
+                                                                5 /* wordsToRead */, Transport);
                                 if (iolData.Count > 0)
                                 {
                                     byte resultCode = iolData[6];
@@ -271,7 +271,7 @@ namespace IOLConfig
                                     TheModel.IOLDevInfos[portNum].DevData.DirectParams2RawBytes = ReadDirectParam2Bytes(portNum);
 
                                     // Getting Process DATA regsitsers
-                                    iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 50), (byte)(8 * 2 + 1), Transport);
+                                    iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 50), 8 * 2 + 1, Transport);
                                     if (iolData.Count > 0)
                                     {
                                         UpdateTriggerOutputCheckboxState(iolData[4], portNum);
@@ -671,7 +671,7 @@ namespace IOLConfig
             List<byte> iolData = new List<byte>();
             byte dataLen = 0;
             //request direct params 2 (0x0 + 1) for options bytes, and backward compatability,
-            bool isSuccessResponse = SendISDURequest(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000) + 300, (byte)3 /* uiIndex */, new List<byte> { 0 /* uiSubIndex */, 1 /* disableSerialization */,
+            bool isSuccessResponse = SendISDURequest(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000) + 300, 3 /* uiIndex */, new List<byte> { 0 /* uiSubIndex */, 1 /* disableSerialization */,
                                                                                                                         0 /* downloadLength */, 1 /* downloadData[0] fir MINCTIME*/, 0 /* downloadData[1] */, 0 }).Contains("Success");
             if (isSuccessResponse)
             {
@@ -683,7 +683,7 @@ namespace IOLConfig
                 {
                     //make sure we get a full or partial success response
                     iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, (((portNum + 1) * 1000) + 100) /* portStartIndex */,
-                                                    (byte)5 /* wordsToRead */, Transport);
+                                                    5 /* wordsToRead */, Transport);
                     if (iolData.Count > 0)
                     {
                         byte resultCode = iolData[6];
@@ -875,7 +875,7 @@ namespace IOLConfig
                 try
                 {
                     //Getting Device Status regs
-                    var iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 500), (byte)2, Transport);
+                    var iolData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000 + 500), 2, Transport);
 
                     // Reading iolData[4] and iolData[6] needs a non-empty reply. An empty list
                     // throws, and the catch below logs it.
@@ -892,7 +892,7 @@ namespace IOLConfig
                         }
 
                         //Getting Process DATA regsitsers
-                        List<byte> procData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000), (byte)(8 * 2 + 1), Transport);
+                        List<byte> procData = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, ((portNum + 1) * 1000), 8 * 2 + 1, Transport);
                         timer.Stop();
 
                         if (procData != null && procData.Count > 0)

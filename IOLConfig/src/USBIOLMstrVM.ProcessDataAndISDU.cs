@@ -99,11 +99,11 @@ namespace IOLConfig
                     // Bit offsets count from the end of the field, so the register number goes
                     // down as the offset goes up. With a 40-bit field padBits=8, and an item at
                     // BitOffset 16 lands in 1004-(16+8)/16 = 1003.
-                    curRow.ModbusAddr = (flippedStartReg - ((int)adjustedBitOffset + padBits) / 16).ToString();
+                    curRow.ModbusAddr = (flippedStartReg - (adjustedBitOffset + padBits) / 16).ToString();
                     curRow.BitLen = curItem.LengthOfDataInBits.ToString();
                     // Bit position inside the 16-bit register after padding. From the example
                     // above, (16+8)%16 = 8.
-                    curRow.BitStart = (((int)adjustedBitOffset + padBits) % 16).ToString();
+                    curRow.BitStart = ((adjustedBitOffset + padBits) % 16).ToString();
 
                     byte dataMask = 0;
 
@@ -502,7 +502,7 @@ namespace IOLConfig
                         int flippedStartReg = (((portNum + 1) * 1000) + (52) + (int)Math.Ceiling(totalBitLen / 16.0)) - 1;
 
 
-                        curRow.ModbusAddr = (flippedStartReg - (int)(curItem.BitOffset + padBits) / 16).ToString();
+                        curRow.ModbusAddr = (flippedStartReg - (curItem.BitOffset + padBits) / 16).ToString();
                         curRow.BitLen = (curItem.LengthOfDataInBits*8).ToString();
                         curRow.BitStart = ((curItem.BitOffset + padBits) % 16).ToString();
 
@@ -534,7 +534,7 @@ namespace IOLConfig
                         int flippedStartReg = (((portNum + 1) * 1000) + (52) + (int)Math.Ceiling(totalBitLen / 16.0)) - 1;
 
 
-                        curRow.ModbusAddr = (flippedStartReg - (int)(adjustedBitOffset + padBits) / 16).ToString();
+                        curRow.ModbusAddr = (flippedStartReg - (adjustedBitOffset + padBits) / 16).ToString();
                         curRow.BitLen = (curItem.LengthOfDataInBits).ToString();
                         curRow.BitStart = ((curItem.BitOffset + padBits) % 16).ToString();
 
@@ -757,7 +757,7 @@ namespace IOLConfig
 
             // The acyclic request is written at (p+1)*1000+300. Status is polled at +100 and
             // response data is read at +105.
-            reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, (int)(((portNum + 1) * 1000) + (300)), (byte)0x03, new List<byte>() {
+            reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, (portNum + 1) * 1000 + 300, 0x03, new List<byte>() {
                                 0x00, 0x01,
                                 ISDUIndHighByte, ISDUIndLowByte, ISDUSubIndHighByte, ISDUSubIndLowByte });
 
@@ -800,7 +800,7 @@ namespace IOLConfig
                     try
                     {
                         ISDURespHoldReg = _iolDevice.ReadModbusHoldingRegs
-                        (TheModel.ConnectionSettings.SlaveID, (int)(((portNum + 1) * 1000) + (100)), 6, Transport);
+                        (TheModel.ConnectionSettings.SlaveID, (portNum + 1) * 1000 + 100, 6, Transport);
                     }
                     catch (Exception e)
                     {
@@ -863,7 +863,7 @@ namespace IOLConfig
                     try
                     {
                         ISDURespDataRegs = _iolDevice.ReadModbusHoldingRegs
-                                (TheModel.ConnectionSettings.SlaveID, (int)(((portNum + 1) * 1000) + (105)), (byte)Math.Ceiling(respLength / 2.0), Transport);
+                                (TheModel.ConnectionSettings.SlaveID, (portNum + 1) * 1000 + 105, (byte)Math.Ceiling(respLength / 2.0), Transport);
                     }
                     catch (Exception e)
                     {
@@ -1005,7 +1005,7 @@ namespace IOLConfig
 
             string reply = string.Empty;
 
-            reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, (int)(((_curPort + 1) * 1000) + (300)), (byte)0x03, new List<byte>() {
+            reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, (_curPort + 1) * 1000 + 300, 0x03, new List<byte>() {
                                 0x00, 0x01,
                                 ISDUIndHighByte, ISDUIndLowByte, ISDUSubIndHighByte, ISDUSubIndLowByte });
 
@@ -1025,7 +1025,7 @@ namespace IOLConfig
                 {
                     
                     List<byte> ISDURespHoldReg = _iolDevice.ReadModbusHoldingRegs
-                        (TheModel.ConnectionSettings.SlaveID, (int)(((_curPort + 1) * 1000) + (100)), 5, Transport);
+                        (TheModel.ConnectionSettings.SlaveID, (_curPort + 1) * 1000 + 100, 5, Transport);
 
                     if (ISDURespHoldReg.Count > 0)
                     {
@@ -1069,7 +1069,7 @@ namespace IOLConfig
                     MainViewModel._connHealth.SetHealth(1);
 
                     List<byte> ISDURespDataRegs = _iolDevice.ReadModbusHoldingRegs
-                        (TheModel.ConnectionSettings.SlaveID, (int)(((_curPort + 1) * 1000) + (105)), (byte)Math.Ceiling(respLength / 2.0), Transport);
+                        (TheModel.ConnectionSettings.SlaveID, (_curPort + 1) * 1000 + 105, (byte)Math.Ceiling(respLength / 2.0), Transport);
 
                     if (ISDURespDataRegs.Count > 0)
                     {

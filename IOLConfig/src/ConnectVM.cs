@@ -450,28 +450,28 @@ namespace IOLConfig
                     // addresses may be polled in turn.
                     MainViewModel._commsInterface.ConfigureCommsWEth(policy2, 0, CommPort, ConnectionType.Serial, 0, Int32.Parse(BaudRate), 150, DeviceParity, token, "", 0);
 
-                    ModbusProto tmmemb = new ModbusProto(MainViewModel._commsInterface);
-                    tmmemb.Start();
-                    tmmemb.MessageFormat = PacketFormat.RTU;
+                    ModbusProto request = new ModbusProto(MainViewModel._commsInterface);
+                    request.Start();
+                    request.MessageFormat = PacketFormat.RTU;
 
                     // Function 0x03 reads holding registers. The payload is a start address of
                     // 0x025A and a count of 1, both big-endian.
-                    tmmemb.TXCommand = 0x03;//Modbus
-                    tmmemb.Payload.Add(0x02);
-                    tmmemb.Payload.Add(0x5A);
-                    tmmemb.Payload.Add(0x00);
-                    tmmemb.Payload.Add(0x01);
+                    request.TXCommand = 0x03;//Modbus
+                    request.Payload.Add(0x02);
+                    request.Payload.Add(0x5A);
+                    request.Payload.Add(0x00);
+                    request.Payload.Add(0x01);
 
                     _messages.Clear();
-                    _messages.Add(tmmemb);
+                    _messages.Add(request);
 
                     // Scans addresses 1 through 246 and stops at the first one that answers.
                     // Address 0 is excluded.
                     for (int sid = 1; sid < 247; sid++)
                     {
-                        tmmemb.SlaveID = (byte)sid;
+                        request.SlaveID = (byte)sid;
 
-                        if (tmmemb.Send_NoOpenDispose(_messages))
+                        if (request.Send_NoOpenDispose(_messages))
                         {
                             foundID = sid.ToString();
                             break;
@@ -480,7 +480,7 @@ namespace IOLConfig
 
                     // Stop is reached whether or not an ID was found, so the protocol is always
                     // stopped after the scan.
-                    tmmemb.Stop();
+                    request.Stop();
 
                 }
                 string logentry = string.Format("Found this for modbus ID: {0}", foundID);
@@ -509,9 +509,9 @@ namespace IOLConfig
                 List<CommsLib.IMessage> _messages = new List<CommsLib.IMessage>();
                 TimeoutPolicy policy = TimeoutPolicy.Retry3Times;
                 MainViewModel._commsInterface.ConfigureCommsWEth(policy, 0, CommPort, ConnectionType.Serial, 0, Int32.Parse(BaudRate), 400, DeviceParity, token, "", 0);
-                ModbusProto tmmemb = new ModbusProto(MainViewModel._commsInterface);
-                tmmemb.Start();
-                tmmemb.MessageFormat = PacketFormat.RTU;
+                ModbusProto request = new ModbusProto(MainViewModel._commsInterface);
+                request.Start();
+                request.MessageFormat = PacketFormat.RTU;
                 // The port opened by Start is stopped in every case, also when parsing or the
                 // send throws.
                 try
@@ -519,22 +519,22 @@ namespace IOLConfig
                     // Function 0x10 writes multiple registers. It writes 1 register (2 bytes) at
                     // 0x025A; the high byte is 0 and the low byte is NewSlaveID. For example,
                     // NewSlaveID 5 writes the value 0x0005.
-                    tmmemb.TXCommand = 0x10;
+                    request.TXCommand = 0x10;
                     // byte.Parse throws for values outside 0-255 or non-numeric text; that is
                     // reported as a failed update below.
-                    tmmemb.SlaveID = byte.Parse(SlaveID);
-                    tmmemb.Payload.Add(0x02);
-                    tmmemb.Payload.Add(0x5A);
-                    tmmemb.Payload.Add(0x00);
-                    tmmemb.Payload.Add(0x01);
-                    tmmemb.Payload.Add(0x02);
-                    tmmemb.Payload.Add(0x00);
+                    request.SlaveID = byte.Parse(SlaveID);
+                    request.Payload.Add(0x02);
+                    request.Payload.Add(0x5A);
+                    request.Payload.Add(0x00);
+                    request.Payload.Add(0x01);
+                    request.Payload.Add(0x02);
+                    request.Payload.Add(0x00);
                     // The cast keeps only the low 8 bits, so a NewSlaveID of 300 would be sent as 44.
-                    tmmemb.Payload.Add((byte)NewSlaveID);
+                    request.Payload.Add((byte)NewSlaveID);
                     _messages.Clear();
-                    _messages.Add(tmmemb);
+                    _messages.Add(request);
 
-                    if (tmmemb.Send_NoOpenDispose(_messages))
+                    if (request.Send_NoOpenDispose(_messages))
                     {
                         // The property is set from the worker thread, so the UI change relies on the
                         // binding marshalling property-change events.
@@ -552,7 +552,7 @@ namespace IOLConfig
                 }
                 finally
                 {
-                    tmmemb.Stop();
+                    request.Stop();
                 }
             });           
             return;

@@ -315,7 +315,7 @@ namespace IOLConfig
                     // and each multi-byte value arrives high byte first.
                     List<byte> rtrn2 = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, 0x00, 88, Transport);
                     long sw2 = sw.ElapsedMilliseconds;
-                    string stuff = "Time for first Read of address 0x00: " + sw2;
+                    string msg = "Time for first Read of address 0x00: " + sw2;
                     if (rtrn2.Count > 0)
                     {
                         numPorts = NumPortsSupported = rtrn2[14];
@@ -362,7 +362,7 @@ namespace IOLConfig
                         // values sit at response indexes 67 to 74.
                         rtrn2 = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, 88, 84, Transport);
                         long sw3 = sw.ElapsedMilliseconds;
-                        stuff = "Time for second Read of address 88: " + (sw3 - sw2);
+                        msg = "Time for second Read of address 88: " + (sw3 - sw2);
                         if (rtrn2.Count > 0)
                         {
                             ManualURL = Encoding.ASCII.GetString(rtrn2.ToArray(), 3, 64);
@@ -385,7 +385,7 @@ namespace IOLConfig
 
                             CheckForIOLDev();
                             long sw4 = sw.ElapsedMilliseconds;
-                            stuff = "Time for CheckForIOLDev: " + (sw4 - sw3);
+                            msg = "Time for CheckForIOLDev: " + (sw4 - sw3);
                             // Port data is shown only if every port's config read succeeded, since
                             // ProcessPortConfigData indexes PortConfigs for numPorts ports.
                             if (ReadIOLMasterPortConfigData(numPorts, true, 0))
@@ -396,19 +396,19 @@ namespace IOLConfig
                         else
                         {
                             MainViewModel._connHealth.SetHealth(3);
-                            stuff = string.Format("Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
-                            MessageBox.Show(stuff);
-                            stuff = string.Format("{0}:{1}:{2}:{3} - Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {4}", DateTime.Now.Hour.ToString(), DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString(), DateTime.Now.Millisecond.ToString(), TheModel.ConnectionSettings.CommPort);
-                            MainViewModel._notes.AddLine(stuff);
+                            msg = string.Format("Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
+                            MessageBox.Show(msg);
+                            msg = string.Format("{0}:{1}:{2}:{3} - Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {4}", DateTime.Now.Hour.ToString(), DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString(), DateTime.Now.Millisecond.ToString(), TheModel.ConnectionSettings.CommPort);
+                            MainViewModel._notes.AddLine(msg);
                         }
                     }
                     else
                     {
                         MainViewModel._connHealth.SetHealth(3);
-                        stuff = string.Format("Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
-                        MessageBox.Show(stuff);
-                        stuff = string.Format("{0}:{1}:{2}:{3} - Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {4}", DateTime.Now.Hour.ToString(), DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString(), DateTime.Now.Millisecond.ToString(), TheModel.ConnectionSettings.CommPort);
-                        MainViewModel._notes.AddLine(stuff);
+                        msg = string.Format("Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
+                        MessageBox.Show(msg);
+                        msg = string.Format("{0}:{1}:{2}:{3} - Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {4}", DateTime.Now.Hour.ToString(), DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString(), DateTime.Now.Millisecond.ToString(), TheModel.ConnectionSettings.CommPort);
+                        MainViewModel._notes.AddLine(msg);
                     }
                 }
                 catch (Exception ex)

@@ -464,22 +464,22 @@ namespace IOLConfig
         /// </summary>
         private void FillSingleValsAndRanges(ParamDisplayRow newEntry, IODD_DataType recType, SimpleDataType simpType = null)
         {
-            List<SingleValue> viser = null;
-            List<ValueRange> ranger = null;
+            List<SingleValue> singleValues = null;
+            List<ValueRange> valueRanges = null;
             if (simpType != null)
             {
-                viser = simpType.SingleValues;
-                ranger = simpType.ValueRanges;
+                singleValues = simpType.SingleValues;
+                valueRanges = simpType.ValueRanges;
             }
             else if (recType != null)
             {
-                viser = recType.SingleValues;
-                ranger = recType.ValueRanges;
+                singleValues = recType.SingleValues;
+                valueRanges = recType.ValueRanges;
             }
 
-            if (viser != null && viser.Count > 0)
+            if (singleValues != null && singleValues.Count > 0)
             {
-                foreach (SingleValue sv in viser)
+                foreach (SingleValue sv in singleValues)
                 {
                     newEntry.SingleValDispText.Add(sv.Name);
                     newEntry.SingleValValues.Add(sv.Val);
@@ -492,9 +492,9 @@ namespace IOLConfig
                     newEntry.EditType = "comboEditor";
             }
 
-            if (ranger != null && ranger.Count > 0)
+            if (valueRanges != null && valueRanges.Count > 0)
             {
-                foreach (var vr in ranger)
+                foreach (var vr in valueRanges)
                 {
                     newEntry.LowVals.Add(vr.Lower);
                     newEntry.HighVals.Add(vr.Upper);
@@ -508,22 +508,22 @@ namespace IOLConfig
         /// </summary>
         private void FillSingleValsAndRangesForPDO(ProcessDataOUTDispRow newEntry, IODD_DataType recType, SimpleDataType simpType)
         {
-            List<SingleValue> viser = null;
-            List<ValueRange> ranger = null;
+            List<SingleValue> singleValues = null;
+            List<ValueRange> valueRanges = null;
             if (simpType != null)
             {
-                viser = simpType.SingleValues;
-                ranger = simpType.ValueRanges;
+                singleValues = simpType.SingleValues;
+                valueRanges = simpType.ValueRanges;
             }
             else if (recType != null)
             {
-                viser = recType.SingleValues;
-                ranger = recType.ValueRanges;
+                singleValues = recType.SingleValues;
+                valueRanges = recType.ValueRanges;
             }
 
-            if (viser != null && viser.Count > 0)
+            if (singleValues != null && singleValues.Count > 0)
             {
-                foreach (SingleValue sv in viser)
+                foreach (SingleValue sv in singleValues)
                 {
                     newEntry.SingleValDispText.Add(sv.Name);
                     newEntry.SingleValValues.Add(sv.Val);
@@ -534,9 +534,9 @@ namespace IOLConfig
                 newEntry.EditType = "comboEditor";
             }
 
-            if (ranger != null && ranger.Count > 0)
+            if (valueRanges != null && valueRanges.Count > 0)
             {
-                foreach (var vr in ranger)
+                foreach (var vr in valueRanges)
                 {
                     newEntry.LowVals.Add(vr.Lower);
                     newEntry.HighVals.Add(vr.Upper);
@@ -552,19 +552,19 @@ namespace IOLConfig
         private void FindSingleValueName(ParamDisplayRow newEntry, IODD_DataType recType, SimpleDataType simpType)
         {
             newEntry.EditType = "labelonly";
-            List<SingleValue> viser = null;
+            List<SingleValue> singleValues = null;
             if (simpType != null)
             {
-                viser = simpType.SingleValues;
+                singleValues = simpType.SingleValues;
             }
             else if (recType != null)
             {
-                viser = recType.SingleValues;
+                singleValues = recType.SingleValues;
             }
 
-            if (viser != null && viser.Count > 0)
+            if (singleValues != null && singleValues.Count > 0)
             {
-                foreach (SingleValue sv in viser)
+                foreach (SingleValue sv in singleValues)
                 {
                     if (sv.Val == newEntry.Value)
                         newEntry.Value = sv.Name;

@@ -612,7 +612,7 @@ namespace IOLConfig
             byte controlBitVal = 0;
             byte numControlRead = 0;
             byte numTimesEmptyReturned = 0;
-            var sentyMsg = "";
+            var sentryMsg = "";
             while((controlBitVal & 0xb) != 0xb && !msgSent)
             {
                 //try and read the Device status regs from 3750 to 3844
@@ -641,20 +641,20 @@ namespace IOLConfig
                     }
                     msgSent = true;
                     foundIOLDevice = false;
-                    sentyMsg = string.Format("Aborting due to: {0} trys to get status, {1} times empty returned", numControlRead, numTimesEmptyReturned);
+                    sentryMsg = string.Format("Aborting due to: {0} trys to get status, {1} times empty returned", numControlRead, numTimesEmptyReturned);
                     Utils.SendSentryMessage(new Dictionary<string, string>
                     {
                         { "Username", Environment.UserName },
                         { "Device", "Prod  Device" },
-                    }, "Prod " + sentyMsg);
+                    }, "Prod " + sentryMsg);
                 }
                 // This reports to Sentry on every try, including successful ones.
-                sentyMsg = string.Format("{0} trys to get status, {1} times empty returned, {2} control bit val", numControlRead, numTimesEmptyReturned, controlBitVal);
+                sentryMsg = string.Format("{0} trys to get status, {1} times empty returned, {2} control bit val", numControlRead, numTimesEmptyReturned, controlBitVal);
                 Utils.SendSentryMessage(new Dictionary<string, string>
                 {
                     { "Username", Environment.UserName },
                     { "Device", "Prod  Device" },
-                }, "Prod " + sentyMsg);
+                }, "Prod " + sentryMsg);
             }
 
             return foundIOLDevice;

@@ -813,12 +813,12 @@ namespace IOLConfig
                         // Byte 6 of the raw reply is the status byte: 0x02 means the response is
                         // ready and 0x03 means the device reported an error. Any other value keeps
                         // polling.
-                        byte valAtbine = ISDURespHoldReg[6];
+                        byte statusByte = ISDURespHoldReg[6];
 
                         timeIncrements.Add((int)(respCheckEnd - respCheckStart));
-                        readRespRegValues.Add(valAtbine);
+                        readRespRegValues.Add(statusByte);
 
-                        if (valAtbine == 0x02)
+                        if (statusByte == 0x02)
                         {
                             gotSendResult = true;
 
@@ -826,7 +826,7 @@ namespace IOLConfig
                             respLength = ISDURespHoldReg[12];
 
                         }
-                        else if (valAtbine == 0x03)
+                        else if (statusByte == 0x03)
                         {
 
                             appHadError = true;
@@ -1029,17 +1029,17 @@ namespace IOLConfig
 
                     if (ISDURespHoldReg.Count > 0)
                     {
-                        byte valAtbine = ISDURespHoldReg[6];
+                        byte statusByte = ISDURespHoldReg[6];
 
                         
-                        if (valAtbine == 0x02)
+                        if (statusByte == 0x02)
                         {
                             gotSendResult = true;
 
                             respLength = ISDURespHoldReg[12];
 
                         }
-                        else if (valAtbine == 0x03)
+                        else if (statusByte == 0x03)
                         {
 
                             appHadError = true;

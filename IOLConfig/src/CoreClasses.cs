@@ -366,7 +366,7 @@ namespace IOLConfig
             byteArray = Encoding.UTF8.GetBytes(configString);
             Length = Convert.ToUInt32(byteArray.Length);
             // An empty string skips the loop and returns 0xFFFF.
-            crc = 0xFFFF; // Initialise CRC register to all Ones
+            crc = SEED; // Initialise CRC register to all Ones
 
             for (int i = 0; i < Length; i++)
             {
@@ -375,7 +375,7 @@ namespace IOLConfig
                 UInt16 temp = Convert.ToUInt16(crc ^ byteArray[i]); //Exclusive OR CRC register LSB with new byte.
                 for (byte bitCount = 0; bitCount < 8; bitCount++)
                 {
-                    UInt16 temp2 = Convert.ToBoolean(temp & 1) ? Convert.ToUInt16(0xA001) : Convert.ToUInt16(0x0000); //If CRC register LSB is a 1, then set
+                    UInt16 temp2 = Convert.ToBoolean(temp & 1) ? POLY : Convert.ToUInt16(0x0000); //If CRC register LSB is a 1, then set
                     //bit 15 to a 1, otherwise set bit 15 to a zero
                     temp = Convert.ToUInt16((temp >> 1) ^ temp2); // Shift CRC register right one bit and Exc OR it with
                                                                   //0xA001.  This value is used for CRC-16 values.

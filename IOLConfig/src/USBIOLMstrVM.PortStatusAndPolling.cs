@@ -484,7 +484,7 @@ namespace IOLConfig
                     Ms = 0.4;
                 }
                 //Time_Code == 2 => 32ms - 132.8ms
-                else if (Tms >= 32.0 && Tms <= 132.8)
+                else if (Tms >= 32.0 && Tms <= MAX_CYCLE_TIME)
                 {
                     Time_Code = 2;
                     Tc = 32.0;
@@ -543,7 +543,7 @@ namespace IOLConfig
                     Ms = 0.4;
                 }
                 //Time_Code == 2 => 32ms - 132.8ms
-                else if (Tms >= 32.0 && Tms <= 132.8)
+                else if (Tms >= 32.0 && Tms <= MAX_CYCLE_TIME)
                 {
                     Tc = 32.0;
                     Ms = 1.6;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Diagnostics;
 using DevExpress.Mvvm;
 
 namespace IOLConfig
@@ -304,8 +303,6 @@ namespace IOLConfig
                 GrabDataFromStdDefs();
                 GrabDataFromStdUnitDefs();
                 _foundIOLDevDisconnected = false;
-                Stopwatch sw = new Stopwatch();
-                sw.Start();
                 try
                 {
                     // The comms link must be configured before the first read; every read below
@@ -314,8 +311,6 @@ namespace IOLConfig
                     // Reads 88 registers from address 0. The payload starts at response index 3,
                     // and each multi-byte value arrives high byte first.
                     List<byte> rtrn2 = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, 0x00, 88, Transport);
-                    long sw2 = sw.ElapsedMilliseconds;
-                    string msg = "Time for first Read of address 0x00: " + sw2;
                     if (rtrn2.Count > 0)
                     {
                         numPorts = NumPortsSupported = rtrn2[14];
@@ -361,8 +356,6 @@ namespace IOLConfig
                         // The second identity block is 84 registers from address 88. Its firmware
                         // values sit at response indexes 67 to 74.
                         rtrn2 = _iolDevice.ReadModbusHoldingRegs(TheModel.ConnectionSettings.SlaveID, 88, 84, Transport);
-                        long sw3 = sw.ElapsedMilliseconds;
-                        msg = "Time for second Read of address 88: " + (sw3 - sw2);
                         if (rtrn2.Count > 0)
                         {
                             ManualURL = Encoding.ASCII.GetString(rtrn2.ToArray(), 3, 64);
@@ -384,8 +377,6 @@ namespace IOLConfig
                             FWBuildNum = BitConverter.ToInt16(valBytes, 0);
 
                             CheckForIOLDev();
-                            long sw4 = sw.ElapsedMilliseconds;
-                            msg = "Time for CheckForIOLDev: " + (sw4 - sw3);
                             // Port data is shown only if every port's config read succeeded, since
                             // ProcessPortConfigData indexes PortConfigs for numPorts ports.
                             if (ReadIOLMasterPortConfigData(numPorts, true, 0))
@@ -396,7 +387,7 @@ namespace IOLConfig
                         else
                         {
                             MainViewModel._connHealth.SetHealth(3);
-                            msg = string.Format("Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
+                            string msg = string.Format("Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
                             MessageBox.Show(msg);
                             msg = string.Format("{0}:{1}:{2}:{3} - Failed to obtain modbus data (addr 88).  Check connected USB devices on Comm port {4}", DateTime.Now.Hour.ToString(), DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString(), DateTime.Now.Millisecond.ToString(), TheModel.ConnectionSettings.CommPort);
                             MainViewModel._notes.AddLine(msg);
@@ -405,7 +396,7 @@ namespace IOLConfig
                     else
                     {
                         MainViewModel._connHealth.SetHealth(3);
-                        msg = string.Format("Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
+                        string msg = string.Format("Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {0}", TheModel.ConnectionSettings.CommPort);
                         MessageBox.Show(msg);
                         msg = string.Format("{0}:{1}:{2}:{3} - Failed to obtain modbus data (addr 0).  Check connected USB devices on Comm port {4}", DateTime.Now.Hour.ToString(), DateTime.Now.Minute.ToString(), DateTime.Now.Second.ToString(), DateTime.Now.Millisecond.ToString(), TheModel.ConnectionSettings.CommPort);
                         MainViewModel._notes.AddLine(msg);

@@ -127,11 +127,10 @@ namespace IOLConfig
                             dataValBase = (byte)(dataValBase >> intrabyteBitOffset);
                             curRow.ProcDataINVal = dataValBase.ToString();
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
                             // A failed read leaves ProcDataINVal unset, so the row still shows up
                             // with its name and address.
-                            string justToDebug = e.Message;
                         }
 
 
@@ -298,9 +297,8 @@ namespace IOLConfig
                             }
                         
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
-                            string justToDebug = e.Message;
                         }
 
                     }
@@ -354,9 +352,8 @@ namespace IOLConfig
                             // SimpleTypeName says.
                             curRow.ProcDataINVal = dataTotalVal.ToString();
                         }
-                        catch (Exception e)
+                        catch (Exception)
                         {
-                            string justToDebug = e.Message;
                         }
                     }
 
@@ -557,9 +554,8 @@ namespace IOLConfig
 
                                 curRow.ProcDataOUTVal = dataValBase.ToString();
                             }
-                            catch (Exception e)
+                            catch (Exception)
                             {
-                                string justToDebug = e.Message;
                             }
                            
 
@@ -619,9 +615,8 @@ namespace IOLConfig
                                 }
 
                             }
-                            catch (Exception e)
+                            catch (Exception)
                             {
-                                string justToDebug = e.Message;
                             }
 
 
@@ -668,9 +663,8 @@ namespace IOLConfig
 
                                 curRow.ProcDataOUTVal = dataTotalVal.ToString();
                             }
-                            catch (Exception e)
+                            catch (Exception)
                             {
-                                string justToDebug = e.Message;
                             }
                         }
                     }
@@ -720,10 +714,6 @@ namespace IOLConfig
             Stopwatch curStopWatch = new Stopwatch();
             curStopWatch.Start();
 
-            byte numTries = 0;
-
-            List<int> timeIncrements = new List<int>();
-            List<byte> readRespRegValues = new List<byte>();
             List<byte> resultValue = new List<byte>();
 
             var winSentryExtra = new Dictionary<string, string>
@@ -736,14 +726,11 @@ namespace IOLConfig
 
             };
 
-            // The transport is set up again before every read, since this timing shows up as the
-            // first measured interval.
+            // The transport is set up again before every read.
             MainViewModel._commsInterface.ConfigureCommsWEth(TimeoutPolicy.dontReceiveOutdatedReply, 0, TheModel.ConnectionSettings.CommPort, TheModel.ConnectionSettings.ConnType,
                     1, int.Parse(TheModel.ConnectionSettings.BaudRate), timeoutMsec: 5000, TheModel.ConnectionSettings.ParityVal, _token, TheModel.ConnectionSettings.DeviceIPAddress, TheModel.ConnectionSettings.DevicePortNum);
 
 
-
-            long configElapsed = curStopWatch.ElapsedMilliseconds;
 
             // Index and subindex are sent high byte first inside the request, as big-endian words
             // like Modbus uses.
@@ -760,10 +747,6 @@ namespace IOLConfig
             reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, (portNum + 1) * 1000 + 300, 0x03, new List<byte>() {
                                 0x00, 0x01,
                                 ISDUIndHighByte, ISDUIndLowByte, ISDUSubIndHighByte, ISDUSubIndLowByte });
-
-            long cmdWriteElapsed = curStopWatch.ElapsedMilliseconds;
-
-            long gettingReadyElapsed = 0;
 
 
             // If the request is not accepted, the method returns an empty list with nothing
@@ -789,10 +772,6 @@ namespace IOLConfig
                         System.Threading.Thread.Sleep(25);
                     }
 
-                    long respCheckStart = curStopWatch.ElapsedMilliseconds;
-
-                    numTries++;
-
 
 
                     List<byte> ISDURespHoldReg = new List<byte>();
@@ -807,16 +786,12 @@ namespace IOLConfig
                         var winSentryExtra2 = new Dictionary<string, string>(winSentryExtra);
                         Utils.SendSentryMessage(winSentryExtra2, "Prod " + e.Message);
                     }
-                    long respCheckEnd = curStopWatch.ElapsedMilliseconds;
                     if (ISDURespHoldReg.Count > 0)
                     {
                         // Byte 6 of the raw reply is the status byte: 0x02 means the response is
                         // ready and 0x03 means the device reported an error. Any other value keeps
                         // polling.
                         byte statusByte = ISDURespHoldReg[6];
-
-                        timeIncrements.Add((int)(respCheckEnd - respCheckStart));
-                        readRespRegValues.Add(statusByte);
 
                         if (statusByte == 0x02)
                         {
@@ -847,8 +822,6 @@ namespace IOLConfig
                     }
                 }
 
-
-                gettingReadyElapsed = curStopWatch.ElapsedMilliseconds;
 
                 //now that we are ready, read the actual data from master
                 if (gotSendResult && !appHadError)
@@ -885,21 +858,8 @@ namespace IOLConfig
 
                 }
             }
-            // These timing strings are only worked out here and are not sent anywhere.
-            long dataReadElapsed = curStopWatch.ElapsedMilliseconds;
-
-            string timeToConfigure = string.Format("Time To Configure for Modbus: {0}ms", configElapsed);
-
-            string timeToWriteCMD = string.Format("Time To Write CMD: {0}ms", cmdWriteElapsed - configElapsed);
-
-            string timeToRespond = string.Format("Time to get ready: {0}ms for {1} tries", gettingReadyElapsed - cmdWriteElapsed, numTries);
-
-            string timeToGetRead = string.Format("Time to read data: {0}ms", dataReadElapsed - gettingReadyElapsed);
-
-            string readLog = string.Format("Read Register {0} took: {1}ms", regIndex, dataReadElapsed);
 
             curStopWatch.Stop();
-            curStopWatch = null;
             return resultValue;
 
 
@@ -995,8 +955,6 @@ namespace IOLConfig
             MainViewModel._commsInterface.ConfigureCommsWEth(TimeoutPolicy.dontReceiveOutdatedReply, 0, TheModel.ConnectionSettings.CommPort, TheModel.ConnectionSettings.ConnType,
                     1, int.Parse(TheModel.ConnectionSettings.BaudRate), timeoutMsec: 5000, TheModel.ConnectionSettings.ParityVal, _token, TheModel.ConnectionSettings.DeviceIPAddress, TheModel.ConnectionSettings.DevicePortNum);
 
-            long configElapsed = curStopWatch.ElapsedMilliseconds;
-
             byte ISDUIndLowByte = (byte)((regIndex & 0x00FF));
             byte ISDUIndHighByte = (byte)((regIndex & 0xFF00) >> 8);
 
@@ -1008,10 +966,6 @@ namespace IOLConfig
             reply = SendISDURequest(TheModel.ConnectionSettings.SlaveID, (_curPort + 1) * 1000 + 300, 0x03, new List<byte>() {
                                 0x00, 0x01,
                                 ISDUIndHighByte, ISDUIndLowByte, ISDUSubIndHighByte, ISDUSubIndLowByte });
-
-            long cmdWriteElapsed = curStopWatch.ElapsedMilliseconds;
-
-            long gettingReadyElapsed = 0;
 
 
             if (reply.Contains("Success"))
@@ -1061,8 +1015,6 @@ namespace IOLConfig
                 }
 
 
-                gettingReadyElapsed = curStopWatch.ElapsedMilliseconds;
-
                 //now that we are ready, read the actual data from master
                 if (gotSendResult && !appHadError)
                 {
@@ -1080,19 +1032,8 @@ namespace IOLConfig
                     }
                 }
             }
-            long dataReadElapsed = curStopWatch.ElapsedMilliseconds;
-            string timeToConfigure = string.Format("Time To Configure for Modbus: {0}ms", configElapsed);
-
-            string timeToWriteCMD = string.Format("Time To Write CMD: {0}ms", cmdWriteElapsed - configElapsed);
-
-            string timeToRespond = string.Format("Time to get ready: {0}ms", gettingReadyElapsed - cmdWriteElapsed);
-
-            string timeToGetRead = string.Format("Time to read data: {0}ms", dataReadElapsed - gettingReadyElapsed);
-
-            string readLog = string.Format("Read Register {0} took: {1}ms", regIndex, dataReadElapsed);
 
             curStopWatch.Stop();
-            curStopWatch = null;
 
             return resultValue;
 

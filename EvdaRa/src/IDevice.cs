@@ -11,7 +11,7 @@ namespace EvdaRa
     {
         string DeviceName();
         bool Connected { get; set; }
-        Task<bool> ConnectAsync(byte address, Parity parity, int TimeoutSecs, int baudRate, int retries, string connectionType, string commPort, string protocol);
+        Task<bool> ConnectAsync(byte address, Parity parity, int timeoutMsec, int baudRate, int retries, string connectionType, string commPort, string protocol);
         string ReadConfiguration();
         bool Configure(string configStr);
         ObservableCollection<string> GetCommsTraffic();
@@ -24,7 +24,7 @@ namespace EvdaRa
     {
         string DeviceName();
         bool Connected { get; set; }
-        Task<string> ConnectAsync(byte address, Parity parity, int TimeoutSecs, int baudRate, int retries, string connectionType, string commPort, string ipAddr, int ipPort, int slaveID);
+        Task<string> ConnectAsync(byte address, Parity parity, int timeoutMsec, int baudRate, int retries, string connectionType, string commPort, string ipAddr, int ipPort, int slaveID);
         string ReadConfiguration();
         bool Configure(string configStr);
         ObservableCollection<string> GetCommsTraffic();

@@ -40,12 +40,12 @@ namespace IOLMstrXPortDev
         /// decimal byte values ended by 0, and the other fields follow after ':'. A failure gives
         /// a string that contains "Failed".
         /// </summary>
-        public Task<string> ConnectAsync(byte address, Parity parity, int TimeoutSecs, int baudRate, int retries, string connectionType, string commPort, string ipAddr, int ipPort, int slaveID)
+        public Task<string> ConnectAsync(byte address, Parity parity, int timeoutMsec, int baudRate, int retries, string connectionType, string commPort, string ipAddr, int ipPort, int slaveID)
         {
             return Task.Run(() =>
             {
                 Comms.ConnectionType type = connectionType == "Serial" ? Comms.ConnectionType.Serial : Comms.ConnectionType.Ethernet;
-                _comms.ConfigureCommsWEth(Comms.TimeoutPolicy.MsgTimeout, address, commPort, type, retries, baudRate, TimeoutSecs, parity, CancellationToken.None, ipAddr, ipPort);
+                _comms.ConfigureCommsWEth(Comms.TimeoutPolicy.MsgTimeout, address, commPort, type, retries, baudRate, timeoutMsec, parity, CancellationToken.None, ipAddr, ipPort);
                 List<byte> block1 = ReadModbusHoldingRegs(slaveID, 0, 88, connectionType);
                 List<byte> block2 = block1.Count > 0 ? ReadModbusHoldingRegs(slaveID, 88, 84, connectionType) : new List<byte>();
                 if (block2.Count == 0)

@@ -787,7 +787,7 @@ namespace IOLConfig
         }
         
         /// <summary>
-        /// Only the UART connection type shows as "Serial". Every other connection type, including
+        /// Only the Serial connection type shows as "Serial". Every other connection type, including
         /// any added later, shows as "Ethernet".
         /// </summary>
         public string Transport
